@@ -3,9 +3,9 @@ using UnityEngine;
 
 public class BezierPath : SimplePath {
     [Header("Cubic Bezier Points")]
-    [PositionHandle(Space = Space.Self)]
+    [PositionHandle(Space.Self)]
     public Vector2 bezierP1;
-    [PositionHandle(Space = Space.Self)]
+    [PositionHandle(Space.Self)]
     public Vector2 bezierP2;
 
     public bool cached = false;

@@ -81,7 +81,7 @@ public class CallProviderUI : SingletonBehaviour<CallProviderUI> {
 	}
 
 	private void Awake() {
-		gameState = gameState.FindObjectIfNull<GameState>();
+		gameState = ZKUtils.FindObjectIfNull(gameState);
 
 		hangupButtonField.text = Localization.GetText(LocalizationTag.PHONE_CALL_HANG_UP).ToLower();
 	}

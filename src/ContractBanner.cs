@@ -61,7 +61,7 @@ public class ContractBanner : BaseBanner
 		// Only the first departure from the origin of a shipment under this contract hides the
 		// service markers; a later leg or a repeat event for the same shipment is ignored.
 		if (!shipment.AllContracts.Contains(contractState)) return;
-		if (from != Location.Orig) return;
+		if (from != Location.Port) return;
 		// The trigger handlers also set lastShipment, so a departure of the shipment that just
 		// popped a marker does not hide it again.
 		if (lastShipment == shipment) return;

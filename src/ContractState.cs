@@ -27,7 +27,7 @@ public class ContractState
     /// </summary>
     public Weekday ExpectedDay { get => (Weekday)(((int)DepartureDay + GetDaysUnderway(true)) % 7); }
     public ScheduleEntry Schedule { get; private set; }
-    private bool[] options = new bool[(int)ContractOption.NUM_OPTIONS];
+    private bool[] options = new bool[(int)ContractOption.Total];
 
     private ContractState contractToReplace = null;
 
@@ -54,7 +54,7 @@ public class ContractState
 
         // Options the provider includes are checked from the start. UnCheckOption refuses to clear
         // them, so they stay checked.
-        for (int i = 0; i < (int)ContractOption.NUM_OPTIONS; i++)
+        for (int i = 0; i < (int)ContractOption.Total; i++)
         {
             ContractOption option = (ContractOption)i;
 
@@ -138,7 +138,7 @@ public class ContractState
     /// </summary>
     public void SetDaysUnderway(int daysScheduled)
     {
-        ScheduleEntry[] arrivalDays = Provider.GetArrivalDays();
+        var arrivalDays = Provider.GetArrivalDays();
         foreach (ScheduleEntry arrivalDay in arrivalDays)
         {
             if (arrivalDay.daysUnderwayToShow == daysScheduled)
@@ -330,7 +330,7 @@ public class ContractState
     public int GetWeeklyCostPerTEU()
     {
         int perTEU = Schedule.baseCost;
-        for (int i = 0; i < (int)ContractOption.NUM_OPTIONS; ++i)
+        for (int i = 0; i < (int)ContractOption.Total; ++i)
         {
             ContractOption option = (ContractOption)i;
             // This option is charged only after disruption management is triggered, so it is left

@@ -444,8 +444,8 @@ public class GameSimulation : MonoBehaviour
 				ProviderState providerState = shipment.Contract.ProviderState;
 				providerState.AddStatusUpdate(statusUpdateState);
 
-				ProviderCommunicationLevel commLevel = providerState.Provider.communicationLevelEnum;
-				if (commLevel != ProviderCommunicationLevel.None)
+				CommunicationLevel commLevel = providerState.Provider.communicationLevelEnum;
+				if (commLevel != CommunicationLevel.Manual)
 				{
 					if (this.events.onStatusUpdateAvailable != null)
 					{

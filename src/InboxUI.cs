@@ -76,7 +76,7 @@ public class InboxUI : SingletonBehaviour<InboxUI>
         // A message with both title and body empty is never listed.
         if (ceoMessage.CEOMessage.title.Length == 0 && ceoMessage.CEOMessage.message.Length == 0) return;
 
-        InboxMessage inboxMessage = Pool.Get(this, inboxMessagePrefab);
+        InboxMessage inboxMessage = Pool.get(this, inboxMessagePrefab);
         inboxMessage.Setup(ceoMessage);
         inboxMessage.transform.SetSiblingIndex(topSiblingIndex);
         inboxMessages.Add(inboxMessage);
@@ -97,7 +97,7 @@ public class InboxUI : SingletonBehaviour<InboxUI>
         // already in updateState when Setup reads it.
         RemoveOlderMessage(updateState);
 
-        InboxMessage inboxMessage = Pool.Get(this, inboxMessagePrefab);
+        InboxMessage inboxMessage = Pool.get(this, inboxMessagePrefab);
         inboxMessage.Setup(updateState);
         // New messages go to a fixed child index so they appear at the top, above any fixed
         // children that sit before that index.

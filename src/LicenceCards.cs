@@ -58,7 +58,7 @@ public class LicenceCards : SingletonBehaviour<LicenceCards>, LicenceManager.Lis
     #region Licence State
     [Header("Licence State")]
     public LicenceCertificate licence;
-    public LicenceActivationResponse activationResponse = LicenceActivationResponse.Inactive;
+    public LicenceActivationResponse activationResponse = LicenceActivationResponse.None;
     #endregion
 
     #region Manager
@@ -159,7 +159,7 @@ public class LicenceCards : SingletonBehaviour<LicenceCards>, LicenceManager.Lis
             isDisplayingBalloon = false;
             activationKeyField.text = "";
             activationNameField.text = "";
-        } else if(activationResponse != LicenceActivationResponse.Inactive) {
+        } else if(activationResponse != LicenceActivationResponse.None) {
             if(!isDisplayingBalloon) {
                 Transition.Pop(thinkBalloonBase);
             }
@@ -273,7 +273,7 @@ public class LicenceCards : SingletonBehaviour<LicenceCards>, LicenceManager.Lis
                 }
                 // Tamper, device, time and expiry messages appear only when no server error is
                 // pending, and they replace the balloon text set above.
-                if(LicenceManager.Get().activationResponse == LicenceActivationResponse.Inactive || LicenceManager.Get().activationResponse == LicenceActivationResponse.Activated) {
+                if(LicenceManager.Get().activationResponse == LicenceActivationResponse.None || LicenceManager.Get().activationResponse == LicenceActivationResponse.Activated) {
                     // Custom messages for licence tampering/revocation
                     if(licence.isTampered) {
                         ShowBalloon(LocalizationTag.LICENCE_MESSAGE_TAMPERED_LICENCE);

@@ -578,7 +578,7 @@ public class SimEvent_StatusUpdateCreated : BaseSimulationEvent
         this.updateBody = updateState.GetUpdateBody(false);
         // Counts as automatic whenever the provider's communication level is anything other than
         // None.
-        this.automaticallyReceived = updateState.StatusUpdate.Provider.communicationLevelEnum != CommunicationLevel.None;
+        this.automaticallyReceived = updateState.StatusUpdate.Provider.communicationLevelEnum != CommunicationLevel.Manual;
         this.statusUpdateTemplateID = updateState.StatusUpdate.generatedID;
         this.statusUpdateInstanceID = updateState.generatedInstanceID;
         this.updateContext = updateState.Context;
@@ -643,7 +643,7 @@ public class SimEvent_StatusUpdateReceived : BaseSimulationEvent
         this.updateType = updateState.StatusUpdateType.ToString();
         this.updateTitle = updateState.GetUpdateTitle(false);
         this.updateBody = updateState.GetUpdateBody(false);
-        this.automaticallyReceived = updateState.StatusUpdate.Provider.communicationLevelEnum != CommunicationLevel.None;
+        this.automaticallyReceived = updateState.StatusUpdate.Provider.communicationLevelEnum != CommunicationLevel.Manual;
         this.statusUpdateTemplateID = updateState.StatusUpdate.generatedID;
         this.statusUpdateInstanceID = updateState.generatedInstanceID;
         this.updateContext = updateState.Context;

@@ -71,7 +71,7 @@ public class OrderBanner : BaseBanner
 	{
 		if (currentShipment != null)
 		{
-			Contract contract = currentShipment.Contract;
+			ContractState contract = currentShipment.Contract;
 			bool hasTnT = contract != null && contract.Provider.communicationLevelEnum == CommunicationLevel.TrackAndTrace;
 			// date.day indexes the 7-entry tracker lists, so both lists must hold at least 7
 			// items.
@@ -112,7 +112,7 @@ public class OrderBanner : BaseBanner
 		currentShipmentWeek = shipment.Week;
 
 		// A fresh pickup at the origin starts a new trip, so the previous week's strip is wiped.
-		if (shipment.Location == Location.Orig)
+		if (shipment.Location == Location.Port)
 		{
 			ClearAll();
 		}

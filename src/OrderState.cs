@@ -58,7 +58,7 @@ public class OrderState
     /// active contracts count as complete. A single one is complete only if it departs from Surat
     /// and reaches Desti, either directly or with last mile included.
     /// </summary>
-    public bool IsRouteFulfilled(ContractState excludedContract)
+    public bool IsRouteFulfilled(ContractState excludedContract = null)
     {
         List<ContractState> activeContracts = new List<ContractState>(contracts);
         activeContracts.RemoveAll(state => (state.Status != ContractStatus.Active));
@@ -83,7 +83,7 @@ public class OrderState
         Location intermediate = first.Provider.nodeIntermediateEnum;
         bool isLastMile = first.IsOptionChecked(ContractOption.IncludingLastMile);
 
-        return (departure == Location.Surat && destination == Location.Desti &&
+        return (departure == Location.Port && destination == Location.Desti &&
                (intermediate == Location.None || isLastMile));
     }
 
@@ -120,12 +120,12 @@ public class OrderState
         ContractState scope = activeContracts[0];
 
         // Both have a firm. Deny.
-        if (scope.Provider.nodeDepartureEnum != Location.Surat && newContract.Provider.nodeDepartureEnum != Location.Surat)
+        if (scope.Provider.nodeDepartureEnum != Location.Port && newContract.Provider.nodeDepartureEnum != Location.Port)
         {
             return AcceptContractResult.RouteDisconnect;
         }
         // Neither have a firm. Deny.
-        if (scope.Provider.nodeDepartureEnum == Location.Surat && newContract.Provider.nodeDepartureEnum == Location.Surat)
+        if (scope.Provider.nodeDepartureEnum == Location.Port && newContract.Provider.nodeDepartureEnum == Location.Port)
         {
             return AcceptContractResult.RouteOverlap;
         }
@@ -137,8 +137,8 @@ public class OrderState
 
         // The contract departing from Surat covers the first leg; its end point is the
         // intermediate node if it has one, otherwise its destination.
-        ContractState firmContract = (scope.Provider.nodeDepartureEnum == Location.Surat) ? scope : newContract;
-        ContractState consContract = (scope.Provider.nodeDepartureEnum == Location.Surat) ? newContract : scope;
+        ContractState firmContract = (scope.Provider.nodeDepartureEnum == Location.Port) ? scope : newContract;
+        ContractState consContract = (scope.Provider.nodeDepartureEnum == Location.Port) ? newContract : scope;
         Location firmDest = (firmContract.Provider.nodeIntermediateEnum != Location.None) 
             ? firmContract.Provider.nodeIntermediateEnum : firmContract.Provider.nodeDestinationEnum;
         // FIrm contract extends into project 'active' protion. Two contracts are compatible. Allow.

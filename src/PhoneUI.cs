@@ -262,7 +262,7 @@ public class PhoneUI : SingletonBehaviour<PhoneUI>
             // Contracts with no banner on the play field get no window.
             if (SingletonBehaviour<PlayFieldUI>.Get().GetContractBanner(contract) != null)
             {
-                Follow follow = Pool.Get(contractWindowContainer, contractWindowPrefab);
+                Follow follow = Pool.get(contractWindowContainer, contractWindowPrefab);
                 follow.toFollow = SingletonBehaviour<PlayFieldUI>.Get().GetContractBanner(contract).beacon;
                 activeWindows.Add(follow);
             }

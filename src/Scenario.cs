@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
-using BeauUtil;
 
 [Serializable]
 public class Scenario

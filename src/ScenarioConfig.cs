@@ -1,4 +1,3 @@
-using BeauUtil;
 using Newtonsoft.Json;
 using System;
 using UnityEngine;

@@ -8,9 +8,9 @@ public class SimplePath : MonoBehaviour {
 
     [Header("Base Points")]
     public SimplePath matchStartWithEnd;
-    [PositionHandle(Space = Space.Self)]
+    [PositionHandle(Space.Self)]
     public Vector2 start;
-    [PositionHandle(Space = Space.Self)]
+    [PositionHandle(Space.Self)]
     public Vector2 end;
     
     [ReadOnly]

@@ -46,7 +46,7 @@ public class StatusUpdateEndTask : DateTask
                 providerState.AddStatusUpdate(conclusiveUpdateState);
 
                 //don't broadcast any message if provider has no communication
-                if (providerState.Provider.communicationLevelEnum != CommunicationLevel.None)
+                if (providerState.Provider.communicationLevelEnum != CommunicationLevel.Manual)
                 {                    
                     //announce to client
                     if (GameEvents.Get().onStatusUpdateAvailable != null)

@@ -98,7 +98,7 @@ public class ValidationUtils
                         // value to disable the option. Full routes via North or South must have a
                         // value >= 0.
                         bool lastMileOnly = p.routeEnum == RouteType.NorthToDesti || p.routeEnum == RouteType.SouthToDesti;
-                        bool truckOnly = p.routeEnum == RouteType.Truck || p.routeEnum == RouteType.PortToSouth;
+                        bool truckOnly = p.routeEnum == RouteType.PortToNorth || p.routeEnum == RouteType.PortToSouth;
                         bool entireRouteWithLastMile = p.routeEnum == RouteType.PortToDestiViaNorth || p.routeEnum == RouteType.PortToDestiViaSouth;
 
 
@@ -190,9 +190,9 @@ public class ValidationUtils
                         foreach (RouteEdge e in requiredEdges)
                         {
                             // Train CO2 values are already figured out in code and filled into the provider
-                            if (e == RouteEdge.NorthDesti ||
-                                e == RouteEdge.PortSouth ||
-                                e == RouteEdge.SouthDesti)
+                            if (e == RouteEdge.NorthToDesti ||
+                                e == RouteEdge.PortToDesti ||
+                                e == RouteEdge.SouthToDesti)
                             {
                                 if (!p.HasCO2Usage(e, Modality.Truck))
                                 {

@@ -1,0 +1,6 @@
+public enum OptionAvailability
+{
+	Included
+	, Available
+	, Unavailable
+}

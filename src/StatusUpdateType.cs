@@ -1,0 +1,6 @@
+public enum StatusUpdateType
+{
+	OpeningMessage
+	, InsuranceTriggered
+	, ClosingMessage
+}
