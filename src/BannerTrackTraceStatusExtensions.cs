@@ -1,5 +1,3 @@
-using UnityEngine.Assertions;
-
 /// <summary>
 /// Steps through the pickup and delivery statuses of one day and maps them to what is shown with or
 /// without track-and-trace.

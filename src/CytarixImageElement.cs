@@ -17,12 +17,9 @@ public class CytarixImageElement : CytarixBaseElement
 
     public void Setup()
     {
+        imageComponent = GetComponent<Image>();
     }
 
-    /// <summary>
-    /// Setup has no body, so imageComponent is never assigned here and must be set elsewhere before
-    /// rendering.
-    /// </summary>
     public override void OnInitialize()
     {
         if (!automaticSetup)

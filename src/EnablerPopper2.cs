@@ -116,9 +116,7 @@ public class EnablerPopper2 : BasePopper
 
     IEnumerator popSequence()
     {
-        // The three values are multiplied, so a zero fwDelay or fwChildDelay removes the whole
-        // wait.
-        yield return new WaitForSeconds(fwDelay*fwChildDelay*transform.GetSiblingIndex());
+        yield return new WaitForSeconds(fwDelay+fwChildDelay*transform.GetSiblingIndex());
         
         for(int i = 0; i < objects.Count; i++)
         {
@@ -133,7 +131,7 @@ public class EnablerPopper2 : BasePopper
 
     IEnumerator unpopSequence()
     {
-        yield return new WaitForSeconds(rvDelay*rvChildDelay*transform.GetSiblingIndex() + rvDuration);
+        yield return new WaitForSeconds(rvDelay+rvChildDelay*transform.GetSiblingIndex() + rvDuration);
 
         for(int i = 0; i < objects.Count; i++)
         {

@@ -771,7 +771,7 @@ public class GameSimulation : MonoBehaviour
 				SingletonBehaviour<LoggedEvents>.Get().AddEvent(insuranceTriggeredEvent);
 
 				// Status updates!
-				StatusUpdate associatedUpdate = state.GetUpdateFromProviderForIncident(shipment.Contract.ProviderState, shipment.LastIncident.Incident);
+				StatusUpdate associatedUpdate = state.GetUpdateFromProviderForIncident(shipment.Contract.ProviderState, shipment.LastIncident?.Incident);
 				if (associatedUpdate != null)
 				{
 					StatusUpdateState statusUpdateState = new StatusUpdateState(associatedUpdate, shipment.LastIncident, StatusUpdateType.InsuranceTriggered, this.clock.Date);

@@ -58,7 +58,7 @@ public class GestureResult : InteractionResult
         foreach (FingerMetrics f in metrics)
         {
             start = Math.Max(start, f.startTime);
-            end = Math.Max(start,f.endTime);
+            end = Math.Max(end,f.endTime);
         }
         return end - start;
     }

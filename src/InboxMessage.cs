@@ -145,8 +145,8 @@ public class InboxMessage : MonoBehaviour{
 	}
 
 	public void OpenMessage() {
-		this.title.font = dateFont;
-		this.date.font = readFont;
+		this.title.font = readFont;
+		this.date.font = dateFont;
 
 		// The viewed event is logged only the first time a message is opened.
 		if (!isRead) {

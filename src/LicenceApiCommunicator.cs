@@ -17,7 +17,7 @@ public class LicenceApiCommunicator
 {
     public enum LicenceValidationStatus : int { VALID, INVALID, EXPIRED, TOO_MANY_ACTIVATIONS }
 
-	private static readonly string API_URL = "https://licensing.example/licensing/rest/v1/";
+	private static readonly string API_URL = Environment.GetEnvironmentVariable("LICENCE_API_URL") ?? "https://licensing.example/licensing/rest/v1/";
 	private static readonly int API_TIMEOUT = 30;
 
 	// Signature public key

@@ -735,4 +735,147 @@ public class SimEvent_ShipmentCreated : SimEvent_BaseShipmentEvent
         this.orderGeneratedID = shipment.Order.generatedID;
     }
 }
+
+[System.Serializable]
+public class SimEvent_ShipmentDeparted : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int shipmentGeneratedID_InOrder;
+    public int orderGeneratedID;
+    public string fromLocation;
+    public string toLocation;
+
+    public SimEvent_ShipmentDeparted(Shipment shipment, Location from, Location to) : base()
+    {
+        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
+        this.orderGeneratedID = shipment.Order.generatedID;
+        this.fromLocation = from.ToString();
+        this.toLocation = to.ToString();
+    }
+}
+
+[System.Serializable]
+public class SimEvent_ShipmentArrived : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int shipmentGeneratedID_InOrder;
+    public int orderGeneratedID;
+    public string fromLocation;
+    public string toLocation;
+
+    public SimEvent_ShipmentArrived(Shipment shipment, Location from, Location to) : base()
+    {
+        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
+        this.orderGeneratedID = shipment.Order.generatedID;
+        this.fromLocation = from.ToString();
+        this.toLocation = to.ToString();
+    }
+}
+
+[System.Serializable]
+public class SimEvent_ShipmentTooLate : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int shipmentGeneratedID_InOrder;
+    public int orderGeneratedID;
+
+    public SimEvent_ShipmentTooLate(Shipment shipment) : base()
+    {
+        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
+        this.orderGeneratedID = shipment.Order.generatedID;
+    }
+}
+
+/// <summary>
+/// The incident events leave incidentID null when no incident is given.
+/// </summary>
+[System.Serializable]
+public class SimEvent_ShipmentBlocked : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int shipmentGeneratedID_InOrder;
+    public int orderGeneratedID;
+    public string incidentID;
+
+    public SimEvent_ShipmentBlocked(Shipment shipment, IncidentState incident) : base()
+    {
+        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
+        this.orderGeneratedID = shipment.Order.generatedID;
+        this.incidentID = incident != null ? incident.Incident.ID : null;
+    }
+}
+
+[System.Serializable]
+public class SimEvent_ShipmentDelayed : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int shipmentGeneratedID_InOrder;
+    public int orderGeneratedID;
+    public string incidentID;
+    public int delayDays;
+
+    public SimEvent_ShipmentDelayed(Shipment shipment, IncidentState incident, int delayDays) : base()
+    {
+        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
+        this.orderGeneratedID = shipment.Order.generatedID;
+        this.incidentID = incident != null ? incident.Incident.ID : null;
+        this.delayDays = delayDays;
+    }
+}
+
+[System.Serializable]
+public class SimEvent_SynchroTriggered : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int shipmentGeneratedID_InOrder;
+    public int orderGeneratedID;
+    public string incidentID;
+
+    public SimEvent_SynchroTriggered(Shipment shipment, IncidentState incident) : base()
+    {
+        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
+        this.orderGeneratedID = shipment.Order.generatedID;
+        this.incidentID = incident != null ? incident.Incident.ID : null;
+    }
+}
+
+[System.Serializable]
+public class SimEvent_TruckingTriggered : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int shipmentGeneratedID_InOrder;
+    public int orderGeneratedID;
+    public string incidentID;
+
+    public SimEvent_TruckingTriggered(Shipment shipment, IncidentState incident) : base()
+    {
+        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
+        this.orderGeneratedID = shipment.Order.generatedID;
+        this.incidentID = incident != null ? incident.Incident.ID : null;
+    }
+}
+
+[System.Serializable]
+public class SimEvent_InsuranceTriggered : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int shipmentGeneratedID_InOrder;
+    public int orderGeneratedID;
+    public string incidentID;
+
+    public SimEvent_InsuranceTriggered(Shipment shipment, IncidentState incident) : base()
+    {
+        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
+        this.orderGeneratedID = shipment.Order.generatedID;
+        this.incidentID = incident != null ? incident.Incident.ID : null;
+    }
+}
 #endregion

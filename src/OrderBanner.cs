@@ -152,7 +152,7 @@ public class OrderBanner : BaseBanner
 		}
 
 		var contract = shipment.Contract;
-		bool hasTnT = (contract != null) && (currentShipment.Contract.Provider.communicationLevelEnum == CommunicationLevel.TrackAndTrace);
+		bool hasTnT = (contract != null) && (contract.Provider.communicationLevelEnum == CommunicationLevel.TrackAndTrace);
 		bannerTrackTracers[day].OnEvent(trackTraceEvent, hasTnT);
 		bannerTrackTracerTooltips[day].localizedTooltip = bannerTrackTracers[day].GetLocalizationTag(hasTnT);
 

@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine's UnityEvent types (UnityEngine.Events), written for this project:
+// runtime listeners called in order. (Listeners wired in the editor don't exist here.)
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public abstract class UnityEventBase { }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        // Nothing in the project adds listeners to the argument-less event; it has none to call.
+        public void Invoke() { }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var call in listeners.ToArray()) call(arg0);
+        }
+    }
+}

@@ -1,0 +1,122 @@
+// Stand-in for the Unity engine's UI components (UnityEngine.UI), written for this project: components
+// that keep what is set and draw nothing; navigation answers its explicit targets; raycasts find nothing.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : MonoBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+        public Material material { get; set; }
+    }
+
+    public class Text : Graphic
+    {
+        public string text { get; set; } = "";
+        public Font font { get; set; }
+        public TextAnchor alignment { get; set; }
+    }
+
+    public struct Navigation
+    {
+        public enum Mode { None = 0, Automatic = 3, Explicit = 4 }
+
+        public Mode mode { get; set; }
+        public Selectable selectOnUp { get; set; }
+        public Selectable selectOnDown { get; set; }
+        public Selectable selectOnLeft { get; set; }
+        public Selectable selectOnRight { get; set; }
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable { get; set; } = true;
+        public Navigation navigation { get; set; } = new Navigation { mode = Navigation.Mode.Automatic };
+
+        // Interactable unless it, or a CanvasGroup on it or above it, says otherwise.
+        public bool IsInteractable()
+        {
+            if (!interactable) return false;
+            foreach (var g in GetComponentsInParent<CanvasGroup>()) if (!g.interactable) return false;
+            return true;
+        }
+
+        // Explicit navigation answers its set targets; automatic (layout-based) navigation has no layout here.
+        public Selectable FindSelectableOnUp() => Explicit ? navigation.selectOnUp : null;
+        public Selectable FindSelectableOnDown() => Explicit ? navigation.selectOnDown : null;
+        public Selectable FindSelectableOnLeft() => Explicit ? navigation.selectOnLeft : null;
+        public Selectable FindSelectableOnRight() => Explicit ? navigation.selectOnRight : null;
+        bool Explicit => navigation.mode == Navigation.Mode.Explicit;
+    }
+
+    public class Button : Selectable
+    {
+        // Presses the button; its click listeners are wired in the editor, which doesn't exist here.
+        public void OnSubmit(BaseEventData eventData) { }
+    }
+
+    public class InputField : Selectable
+    {
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        string value = "";
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+
+        // Setting a different text tells onValueChanged, as typing does.
+        public string text
+        {
+            get => value;
+            set
+            {
+                var v = value ?? "";
+                if (v == this.value) return;
+                this.value = v;
+                onValueChanged?.Invoke(v);
+            }
+        }
+
+        // Selects the field for typing.
+        public void OnPointerClick(PointerEventData eventData) => EventSystem.current?.SetSelectedGameObject(gameObject, eventData);
+    }
+
+    public class AspectRatioFitter : MonoBehaviour
+    {
+        public float aspectRatio { get; set; } = 1;
+    }
+
+    public class RectOffset
+    {
+        public int right { get; set; }
+    }
+
+    public abstract class LayoutGroup : MonoBehaviour
+    {
+        public RectOffset padding { get; set; } = new RectOffset();
+    }
+
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        public float spacing { get; set; }
+    }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public static class LayoutRebuilder
+    {
+        public static void MarkLayoutForRebuild(RectTransform rect) { }
+    }
+
+    public class GraphicRaycaster : MonoBehaviour
+    {
+        public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class GestureTests : IDisposable
+{
+	public GestureTests()
+	{
+		Host.Reset();
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+	}
+
+	class Listener : MonoBehaviour, IGestureListener
+	{
+		public List<GestureType> finished = new List<GestureType>();
+
+		public void OnGestureResult(InteractionHotspot hotspot, GestureResult activeResult) { }
+		public void OnGestureRevoked(InteractionHotspot hotspot, GestureResult revokedResult) { }
+		public void OnGestureCanceled(InteractionHotspot hotspot, GestureResult canceledResult) { }
+		public void OnGestureFinished(InteractionHotspot hotspot, GestureResult finishedResult)
+		{
+			finished.Add(finishedResult.type);
+		}
+	}
+
+	[Fact]
+	public void MouseClickOnTheScreenHotspotIsATap()
+	{
+		new GameObject("EventSystem").AddComponent<EventSystem>();
+		new GameObject("Main Camera").AddComponent<Camera>();
+		new GameObject("FingerManager").AddComponent<FingerManager>();
+		GestureDetector detector = new GameObject("GestureDetector").AddComponent<GestureDetector>();
+		detector.settings = new GestureSettings { maxTapDuration = 0.5f, distanceThreshold = 0.05f };
+		detector.screenHotspot = new GameObject("screen").AddComponent<InteractionHotspot>();
+		detector.screenHotspot.gestures.Add(new GestureHotspotEvent { type = GestureType.TAP });
+		Listener listener = new GameObject("listener").AddComponent<Listener>();
+		detector.screenHotspot.SetListener(listener.gameObject);
+
+		Input.mousePosition = new Vector3(100f, 100f, 0f);
+		Input.SetMouseButton(0, true);
+		Host.Frame(0.1f);
+		Input.SetMouseButton(0, false);
+		Host.Frame(0.1f);
+
+		Assert.Equal(new List<GestureType> { GestureType.TAP }, listener.finished);
+	}
+
+	[Fact]
+	public void TwoFingerGestureLastsFromTheLaterStartToTheLatestEnd()
+	{
+		FingerMetrics first = new FingerMetrics(0);
+		Host.Frame(0.5f);
+		FingerMetrics second = new FingerMetrics(1);
+		Host.Frame(0.5f);
+		second.End();
+		Host.Frame(0.5f);
+		first.End();
+
+		GestureResult result = new GestureResult(GestureType.PINCH, new List<FingerMetrics> { first, second });
+		Assert.Equal(1f, result.GetDuration(), 3);
+	}
+}
