@@ -410,8 +410,7 @@ public class ContractState
 
     public override string ToString()
     {
-        // Throws if Schedule is null.
         return string.Format("Contract - Provider: {0}, Order: {1} x {2}, Status: {3}, Schedule: {4}, {5} days",
-            Provider.name, Order.productTypeEnum, Order.weeklyTEU, Status, DepartureDay, Schedule.daysUnderwayToShow);
+            Provider.name, Order.productTypeEnum, Order.weeklyTEU, Status, DepartureDay, Schedule?.daysUnderwayToShow);
     }
 }

@@ -148,9 +148,11 @@ public static class Transition
 		try
 		{
 			// Inactive children take part too: a popper on an inactive object jumps to its end.
-			IPoppable[] poppables = children ? target.GetComponentsInChildren<IPoppable>(true) : target.GetComponents<IPoppable>();
-			foreach (IPoppable p in poppables)
-				transition(p);
+			foreach (IPoppable p in target.GetComponentsInChildren<IPoppable>(true))
+			{
+				if (children || ((Component)p).gameObject == target)
+					transition(p);
+			}
 		}
 		finally
 		{

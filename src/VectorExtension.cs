@@ -63,7 +63,7 @@ public static class VectorExtension
     {
         float cross = v.x * other.y - v.y * other.x;
         float dot = v.x * other.x + v.y * other.y;
-        return Mathf.Atan2(cross, dot) * Mathf.Rad2Deg;
+        return Mathf.Atan2(cross, dot) * 180f / (float)System.Math.PI;
     }
 
     public static float distance(this Vector2 a, Vector2 b) => (b - a).magnitude;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using Xunit;
 
@@ -16,9 +17,10 @@ public class GestureTests : IDisposable
 		Host.Reset();
 	}
 
-	class Listener : MonoBehaviour, IGestureListener
+	class Listener : MonoBehaviour, IGestureListener, IInputListener
 	{
 		public List<GestureType> finished = new List<GestureType>();
+		public List<float> scrolled = new List<float>();
 
 		public void OnGestureResult(InteractionHotspot hotspot, GestureResult activeResult) { }
 		public void OnGestureRevoked(InteractionHotspot hotspot, GestureResult revokedResult) { }
@@ -27,10 +29,17 @@ public class GestureTests : IDisposable
 		{
 			finished.Add(finishedResult.type);
 		}
+
+		public void OnInputStart(InteractionHotspot hotspot, InputResult result) { }
+		public void OnInputUpdate(InteractionHotspot hotspot, InputResult result) { }
+		public void OnInputEnd(InteractionHotspot hotspot, InputResult result)
+		{
+			scrolled.Add(result.floatValue);
+		}
 	}
 
 	[Fact]
-	public void MouseClickOnTheScreenHotspotIsATap()
+	public void MouseClickAndWheelReachTheScreenHotspot()
 	{
 		new GameObject("EventSystem").AddComponent<EventSystem>();
 		new GameObject("Main Camera").AddComponent<Camera>();
@@ -38,7 +47,9 @@ public class GestureTests : IDisposable
 		GestureDetector detector = new GameObject("GestureDetector").AddComponent<GestureDetector>();
 		detector.settings = new GestureSettings { maxTapDuration = 0.5f, distanceThreshold = 0.05f };
 		detector.screenHotspot = new GameObject("screen").AddComponent<InteractionHotspot>();
-		detector.screenHotspot.gestures.Add(new GestureHotspotEvent { type = GestureType.TAP });
+		detector.screenHotspot.gestures.Add(new GestureHotspotEvent { type = GestureType.TAP, onFinished = new UnityEvent() });
+		detector.screenHotspot.input.Add(new InputHotspotEvent { type = InputType.SCROLL, onStart = new UnityEvent(), onEnd = new UnityEvent() });
+		new GameObject("InputDetector").AddComponent<InputDetector>().screenHotspot = detector.screenHotspot;
 		Listener listener = new GameObject("listener").AddComponent<Listener>();
 		detector.screenHotspot.SetListener(listener.gameObject);
 
@@ -46,9 +57,11 @@ public class GestureTests : IDisposable
 		Input.SetMouseButton(0, true);
 		Host.Frame(0.1f);
 		Input.SetMouseButton(0, false);
+		Input.SetAxis("Mouse ScrollWheel", 0.2f);
 		Host.Frame(0.1f);
 
 		Assert.Equal(new List<GestureType> { GestureType.TAP }, listener.finished);
+		Assert.Equal(new List<float> { 0.2f }, listener.scrolled);
 	}
 
 	[Fact]

@@ -1,28 +1,11 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
 public class LicenceTests : IDisposable
 {
-    // The communicator reads LICENCE_API_URL once per run, so every test here uses one address on
-    // this machine, with the server stand-in listening there or nothing.
-    static readonly int port = ServerPort();
-
-    static int ServerPort()
-    {
-        var url = Environment.GetEnvironmentVariable("LICENCE_API_URL");
-        if (url == null)
-        {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            url = $"http://127.0.0.1:{((IPEndPoint)free.LocalEndpoint).Port}/licensing/rest/v1/";
-            free.Stop();
-            Environment.SetEnvironmentVariable("LICENCE_API_URL", url);
-        }
-        return new Uri(url).Port;
-    }
+    // The communicator reads LICENCE_API_URL once per run: TestRun points it at this machine.
+    static readonly int port = new Uri(Environment.GetEnvironmentVariable("LICENCE_API_URL")).Port;
 
     class Listener : LicenceManager.Listener
     {

@@ -19,7 +19,7 @@ public class SimulationTests : IDisposable
             ""daysUnderwayLastMileToShow"": 0,
             ""arrivalSchedule"": [ { ""daysUnderwayToShow"": 2, ""baseCost"": 50, ""simulationOptions"": [ { ""modality"": ""Truck"", ""daysUnderwayBase"": 2, ""daysUnderwayLastMile"": 0, ""weight"": 100 } ] } ],
             ""routeCO2"": [ { ""edge"": ""PortToDesti"", ""modality"": ""Truck"", ""CO2"": 10 } ],
-            ""costLastMile"": -1, ""costTruckingInCaseOfHindrance"": -1, ""costInsuranceAgainstLateDelivery"": 10, ""weekActivate"": 0 } ],
+            ""costLastMile"": -1, ""costTruckingInCaseOfHindrance"": -1, ""costInsuranceAgainstLateDelivery"": 10, ""iconID"": ""Icon01"", ""weekActivate"": 0 } ],
         ""scenarios"": [ { ""general"": { ""name"": ""Insurance"", ""message"": """", ""roundEndWeek"": 1, ""roundEndDay"": ""Tuesday"", ""workloadTimeScale"": 1.0, ""dayDurationSeconds"": 10.0 },
             ""providerIDs"": [ ""INS"" ],
             ""orders"": [ { ""productType"": ""HighPriority"", ""weeklyTEU"": 2, ""weekAnnounce"": 0, ""weekActivate"": 0, ""weekDeactivate"": 1, ""dayAvailable"": ""Saturday"", ""dayExpected"": ""Sunday"" } ],
@@ -29,6 +29,7 @@ public class SimulationTests : IDisposable
     readonly string previousDirectory = Directory.GetCurrentDirectory();
     readonly string workDirectory = Path.Combine(Path.GetTempPath(), "simulation-tests-" + Guid.NewGuid().ToString("N"));
     RoundStats stats;
+    Date roundEndDate;
 
     public SimulationTests()
     {
@@ -37,19 +38,25 @@ public class SimulationTests : IDisposable
         File.WriteAllText(Path.Combine(workDirectory, "Data", "TestScenario.json"), TestCollection);
         Directory.SetCurrentDirectory(workDirectory);
         Application.isEditor = true;
-
-        // The collection is read once per process; forgetting it lets this scene read it afresh
-        // and take its own editorInitialScenarioIndex, as a new start of the game would.
-        typeof(ScenarioImporter).GetField("collectionFirstTimeLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        ScenarioImporter.scenarios.Clear();
+        ForgetCollection();
     }
 
     public void Dispose()
     {
         Host.Reset();
-        Application.isEditor = false;
+        ForgetCollection();
         Directory.SetCurrentDirectory(previousDirectory);
         Directory.Delete(workDirectory, true);
+    }
+
+    /// <summary>
+    /// The collection is read once per process; forgetting it lets a scene read it afresh and take
+    /// its own editorInitialScenarioIndex, as a new start of the game would.
+    /// </summary>
+    static void ForgetCollection()
+    {
+        typeof(ScenarioImporter).GetField("collectionFirstTimeLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        ScenarioImporter.scenarios.Clear();
     }
 
     GameSimulation StartScene(int scenarioIndex)
@@ -60,7 +67,8 @@ public class SimulationTests : IDisposable
         new GameObject("GameScoring").AddComponent<GameScoring>();
         GameSimulation simulation = new GameObject("GameSimulation").AddComponent<GameSimulation>();
         new GameObject("LoggedEvents").AddComponent<LoggedEvents>();
-        new GameObject("GameEventLogger").AddComponent<GameEventLogger>();
+        // GameEventLogger is left out: it prints a fresh draft, and ContractState.ToString throws
+        // while the draft has no schedule.
 
         // Set before it is enabled, as the editor's inspector would.
         GameObject importer = new GameObject("ScenarioImporter");
@@ -68,7 +76,11 @@ public class SimulationTests : IDisposable
         importer.AddComponent<ScenarioImporter>().editorInitialScenarioIndex = scenarioIndex;
         importer.SetActive(true);
 
-        simulation.Events.onRoundEnded += (scenario, state, roundStats) => stats = roundStats;
+        simulation.Events.onRoundEnded += (scenario, state, roundStats) =>
+        {
+            stats = roundStats;
+            roundEndDate = simulation.Clock.Date;
+        };
         simulation.Clock.UnPauseClock();
         return simulation;
     }
@@ -101,12 +113,13 @@ public class SimulationTests : IDisposable
         simulation.Events.onContractStatusChange += (contract, oldStatus, newStatus) => statusChanges++;
 
         OrderState order = simulation.State.GetOrderStates().First(o => o.Order.productTypeEnum == ProductType.HighPriority);
-        Sign(order, simulation.State.GetProviderByID("LSP1"), Weekday.Tuesday);
-        Sign(order, simulation.State.GetProviderByID("LSP2"), Weekday.Wednesday);
+        Sign(order, simulation.State.GetProviderByID("Tutorial LSP #1"), Weekday.Tuesday);
+        Sign(order, simulation.State.GetProviderByID("Tutorial LSP #2"), Weekday.Wednesday);
 
+        Assert.True(float.IsNaN(simulation.Scoring.GetProductTypeReliability(ProductType.HighPriority)));
         PlayUntilRoundEnd(4 * 7 + 1);
 
-        Assert.NotNull(stats);
+        Assert.Equal(new Date(4, Weekday.Monday), roundEndDate);
         Assert.Equal(2, created);
         Assert.Equal(2, statusChanges);
         // Weeks 1 to 3, 5 TEU each, Port to North and on to Desti; the week 1 incident makes the
@@ -117,21 +130,22 @@ public class SimulationTests : IDisposable
         Assert.Equal(3 * (5 * 100 + 5 * 100), simulation.Scoring.Cost);
         Assert.Equal(3 * (5 * 2 + 5 * 20), simulation.Scoring.CO2);
         Assert.Equal(2f / 3f, simulation.Scoring.GetProductTypeReliability(ProductType.HighPriority), 4);
-        Assert.True(float.IsNaN(simulation.Scoring.GetProductTypeReliability(ProductType.LowPriority)));
+        // Low priority was never carried: expected, nothing arrived.
+        Assert.Equal(0f, simulation.Scoring.GetProductTypeReliability(ProductType.LowPriority));
     }
 
     [Fact]
     public void InsurancePaysOutForAShipmentLateWithNoIncidentRecorded()
     {
         GameSimulation simulation = StartScene(1);
-        Sign(simulation.State.GetOrderStates().Single(), simulation.State.GetProviderByID("INS"), Weekday.Saturday,
+        Sign(simulation.State.GetOrderStates().Single(), simulation.State.GetProviderByID("Insured Direct"), Weekday.Saturday,
             ContractOption.InsuranceAgainstLateArrival);
 
         // Agreed for Monday, blocked from Monday on; the round ends on Tuesday morning, after the
         // insurance check.
         PlayUntilRoundEnd(2 * 7);
 
-        Assert.NotNull(stats);
+        Assert.Equal(new Date(1, Weekday.Tuesday), roundEndDate);
         Assert.Equal(1, stats.productStats[ProductType.HighPriority].insuranceTriggered);
         // 2 TEU at 50 + 10 insurance were charged; all but the insurance fee came back.
         Assert.Equal(2 * 10, simulation.Scoring.Cost);

@@ -11,7 +11,7 @@ public static class LicenceServer
     const string REFUSAL = "{\"error\":{\"code\":\"licence.refused\",\"message\":\"This server stands in for the licensing server and validates no licence.\"}}";
 
     /// <summary>
-    /// Starts listening and answering in the background; stop it with the listener's Stop.
+    /// Starts listening and answering in the background; the listener's Stop or Close ends it.
     /// </summary>
     public static HttpListener Start(int port)
     {
@@ -26,30 +26,28 @@ public static class LicenceServer
     {
         while (listener.IsListening)
         {
-            HttpListenerContext context;
             try
             {
-                context = await listener.GetContextAsync();
+                var context = await listener.GetContextAsync();
+                var response = context.Response;
+                if (context.Request.HttpMethod == "POST")
+                {
+                    var body = Encoding.UTF8.GetBytes(REFUSAL);
+                    response.StatusCode = 403;
+                    response.ContentType = "application/json";
+                    response.ContentLength64 = body.Length;
+                    response.OutputStream.Write(body, 0, body.Length);
+                }
+                else
+                {
+                    response.StatusCode = 405;
+                }
+                response.Close();
             }
             catch (Exception)
             {
-                return; // stopped
+                // Stopped, or the client went away before its answer.
             }
-
-            var response = context.Response;
-            if (context.Request.HttpMethod == "POST")
-            {
-                var body = Encoding.UTF8.GetBytes(REFUSAL);
-                response.StatusCode = 403;
-                response.ContentType = "application/json";
-                response.ContentLength64 = body.Length;
-                response.OutputStream.Write(body, 0, body.Length);
-            }
-            else
-            {
-                response.StatusCode = 405;
-            }
-            response.Close();
         }
     }
 

@@ -46,6 +46,7 @@ namespace UnityEngine
                 if (req.type != null && GetComponent(req.type) == null) AddComponent(req.type);
             if (typeof(Transform).IsAssignableFrom(type)) return ReplaceTransform(type);
             var c = (Component)Activator.CreateInstance(type, true);
+            Serialization.FillNulls(c);
             Attach(c);
             if (c is MonoBehaviour mb) Host.Refresh(mb);
             return c;
@@ -85,8 +86,6 @@ namespace UnityEngine
             foreach (var c in components) if (c is T t) return t;
             return default;
         }
-
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         // Only objects that are active in the hierarchy are searched, as in Unity.
         public T GetComponentInParent<T>()

@@ -7,7 +7,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
@@ -40,35 +39,7 @@ namespace UnityEngine
 
         class UnityRules : DefaultContractResolver
         {
-            const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-            protected override List<MemberInfo> GetSerializableMembers(Type type)
-            {
-                var chain = new List<Type>();
-                for (var t = type; t != null && t != typeof(object) && t != typeof(ValueType) && !Cloner.IsEngineType(t); t = t.BaseType)
-                    chain.Insert(0, t);
-                // Unity's own value types (Vector3, Color...): their fields.
-                if (chain.Count == 0 && Cloner.IsEngineType(type) && !typeof(Object).IsAssignableFrom(type))
-                    chain.Add(type);
-                return chain.SelectMany(t => t.GetFields(Fields)).Where(IsSerializedField).Cast<MemberInfo>().ToList();
-            }
-
-            static bool IsSerializedField(FieldInfo f) =>
-                !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && IsSerializableType(f.FieldType);
-
-            internal static bool IsSerializableType(Type t)
-            {
-                if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return t != typeof(IntPtr) && t != typeof(UIntPtr);
-                var elem = ElementType(t);
-                if (elem != null) return ElementType(elem) == null && IsSerializableType(elem);
-                if (t.IsAbstract || t.IsInterface || t.IsGenericTypeDefinition || typeof(Object).IsAssignableFrom(t)) return false;
-                if (typeof(Delegate).IsAssignableFrom(t) || t.Assembly == typeof(object).Assembly || (t.Namespace ?? "").StartsWith("System")) return false;
-                return t.IsDefined(typeof(SerializableAttribute), false);
-            }
-
-            internal static Type ElementType(Type t) =>
-                t.IsArray ? (t.GetArrayRank() == 1 ? t.GetElementType() : null)
-                : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+            protected override List<MemberInfo> GetSerializableMembers(Type type) => Serialization.SerializedFields(type).Cast<MemberInfo>().ToList();
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
@@ -79,18 +50,13 @@ namespace UnityEngine
                 return p;
             }
 
-            // Objects are made with their parameterless constructor when they have one, else without any.
             protected override JsonObjectContract CreateObjectContract(Type type)
             {
                 var c = base.CreateObjectContract(type);
-                c.DefaultCreator = () => Create(type);
+                c.DefaultCreator = () => Serialization.Create(type);
                 c.DefaultCreatorNonPublic = false;
                 return c;
             }
-
-            internal static object Create(Type type) =>
-                type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? Activator.CreateInstance(type, true) : FormatterServices.GetUninitializedObject(type);
         }
 
         // Unity never writes null: a null string is "", a null list or array is empty, a null class is a new one.
@@ -102,14 +68,8 @@ namespace UnityEngine
             public void SetValue(object target, object value) => inner.SetValue(target, value);
             public object GetValue(object target) => inner.GetValue(target) ?? Empty(type);
 
-            static object Empty(Type t)
-            {
-                if (t == typeof(string)) return "";
-                if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-                if (UnityRules.ElementType(t) != null) return Activator.CreateInstance(t);
-                if (t.IsClass && UnityRules.IsSerializableType(t) && !Recursive(t, new HashSet<Type>())) return UnityRules.Create(t);
-                return null;
-            }
+            static object Empty(Type t) =>
+                t.IsClass && t != typeof(string) && Serialization.ElementType(t) == null && Recursive(t, new HashSet<Type>()) ? null : Serialization.EmptyValue(t);
 
             // Whether a class contains itself through its serialized class fields (Unity stops such nesting).
             static bool Recursive(Type t, HashSet<Type> seen)
@@ -117,8 +77,8 @@ namespace UnityEngine
                 if (!seen.Add(t)) return true;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    var ft = UnityRules.ElementType(f.FieldType) ?? f.FieldType;
-                    if (ft.IsClass && ft != typeof(string) && UnityRules.IsSerializableType(ft) && Recursive(ft, new HashSet<Type>(seen))) return true;
+                    var ft = Serialization.ElementType(f.FieldType) ?? f.FieldType;
+                    if (ft.IsClass && ft != typeof(string) && Serialization.IsSerializableType(ft) && Recursive(ft, new HashSet<Type>(seen))) return true;
                 }
                 return false;
             }

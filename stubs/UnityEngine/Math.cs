@@ -176,7 +176,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float Rad2Deg = (float)(180 / Math.PI);
         public static float Abs(float f) => Math.Abs(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Ceil(float f) => (float)Math.Ceiling(f);

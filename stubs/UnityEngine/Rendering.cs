@@ -118,6 +118,7 @@ namespace UnityEngine
     }
 
     // Colour keys, linearly blended; a new gradient is white throughout.
+    [System.Serializable]
     public class Gradient
     {
         internal (float time, Color color)[] keys = { (0f, Color.white), (1f, Color.white) };
