@@ -391,8 +391,6 @@ public class ContractPaper : MonoBehaviour
     /// </summary>
     private void UpdateContract()
     {
-        providerState.MarkPricingLearned();
-
         callForCostButton.gameObject.SetActive(!providerState.IsPricingLearned);
 
         callForEmissionsButton.gameObject.SetActive(false);

@@ -68,11 +68,11 @@ public class CursorManager : SingletonBehaviour<CursorManager>
             {
                 if (isClose)
                 {
-                    SFXManager.PlayPitchyRandom(clicks);
+                    SFXManager.PlayPitchyRandom(closeClicks);
                 }
                 else
                 {
-                    SFXManager.PlayPitchyRandom(closeClicks);
+                    SFXManager.PlayPitchyRandom(clicks);
                 }
             }
         }

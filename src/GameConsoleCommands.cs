@@ -53,13 +53,13 @@ public class GameConsoleCommands : MonoBehaviour
     }
 
     /// <summary>
-    /// The whole args string must parse as a float. float.TryParse uses the current culture, so the
-    /// decimal separator depends on the machine. Input that does not parse is dropped without a
+    /// The last word of the line must parse as a float. float.TryParse uses the current culture, so
+    /// the decimal separator depends on the machine. Input that does not parse is dropped without a
     /// message, and the time scale stays unchanged.
     /// </summary>
     void SetTimeScale(string args)
     {
-        if (float.TryParse(args, out float arg))
+        if (float.TryParse(args.Split().Last(), out float arg))
         {
             clock.TimeScale = arg;
             Debug.Log("Setting time scale to " + clock.TimeScale);

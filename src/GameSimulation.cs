@@ -398,7 +398,12 @@ public class GameSimulation : MonoBehaviour
 					// refund. Example: 4 TEU, trucking 500 and weekly 300 per TEU, adds 4 * 200 =
 					// 800.
 					int additionalCost = shipment.NumTEU * Mathf.Max(truckingCostPerTEU - weeklyCostPerTEU, 0);
+					int oldCost = scoring.Cost;
 					scoring.IncreaseCost(shipment.Order.productTypeEnum, additionalCost);
+					if (events.onCostChanged != null)
+					{
+						events.onCostChanged(oldCost, scoring.Cost);
+					}
 
 					if (events.onShipmentTruckingTriggered != null)
 					{
@@ -724,6 +729,7 @@ public class GameSimulation : MonoBehaviour
 			SingletonBehaviour<LoggedEvents>.Get().AddEvent(ceoMessageEvent);
 
 			var ceoMessageState = new CEOMessageState(ceoMessage);
+			ceoMessageState.MarkAsRetrieved(date.week, date.day);
             if (this.events.onCEOMessageAvailable != null)
             {
                 this.events.onCEOMessageAvailable(ceoMessageState);

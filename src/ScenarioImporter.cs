@@ -450,9 +450,6 @@ public class ScenarioImporter : SingletonBehaviour<ScenarioImporter>
                     // A duplicate incident ID throws here, and the tasks already scheduled for
                     // that incident remain in the simulation.
                     incidentStates.Add(incident.ID, incidentState);
-
-                    incidentState.onIncidentStarted += events.onIncidentStarted;
-                    incidentState.onIncidentEnded += events.onIncidentEnded;
                 }
 
                 foreach (var newsItem in scenario.newsItems)

@@ -95,7 +95,7 @@ public class WatchesUI : SingletonBehaviour<WatchesUI>
         timeRequirementStack.Add(timeRequirementStack.last());
         productTypeStack.Add(productTypeStack.Count == 0 ? ProductType.None : productTypeStack.last());
 
-        SetWorkloading(timeRequirementStack.last(), ProductType.None);
+        SetWorkloading(timeRequirementStack.last(), productTypeStack.last());
     }
 
     public void StartWorkload(ProductType forProduct)

@@ -19,7 +19,9 @@ namespace UnityEngine
         // Saved fields, base classes first; the engine's own classes contribute none, except its value types (Vector3...).
         static readonly Dictionary<Type, FieldInfo[]> cache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static FieldInfo[] SerializedFields(Type type)
+        internal static FieldInfo[] SerializedFields(Type type) => SavedFields(type).Where(f => !IsObjectList(f.FieldType)).ToArray();
+
+        static FieldInfo[] SavedFields(Type type)
         {
             lock (cache)
                 if (cache.TryGetValue(type, out var known)) return known;
@@ -33,7 +35,11 @@ namespace UnityEngine
         }
 
         static bool IsSerializedField(FieldInfo f) =>
-            !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && IsSerializableType(f.FieldType);
+            !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
+            && (IsSerializableType(f.FieldType) || IsObjectList(f.FieldType));
+
+        // Lists and arrays of engine objects: Unity saves them as references, which JSON here leaves out.
+        static bool IsObjectList(Type t) => ElementType(t) != null && typeof(Object).IsAssignableFrom(ElementType(t));
 
         // Primitives, strings, enums, [Serializable] classes and structs, and one-level lists/arrays of them.
         internal static bool IsSerializableType(Type t)
@@ -70,7 +76,7 @@ namespace UnityEngine
         // Gives every saved field that is null its empty value, down through serializable classes.
         internal static void FillNulls(object obj, int depth = 0)
         {
-            foreach (var f in SerializedFields(obj.GetType()))
+            foreach (var f in SavedFields(obj.GetType()))
             {
                 if (f.FieldType.IsValueType) continue;
                 var v = f.GetValue(obj);

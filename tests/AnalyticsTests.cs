@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Analytics;
+using Xunit;
+
+public class AnalyticsTests : IDisposable
+{
+	readonly string previousDirectory = Directory.GetCurrentDirectory();
+	readonly string workDirectory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	public AnalyticsTests()
+	{
+		Host.Reset();
+		Directory.CreateDirectory(workDirectory);
+		Directory.SetCurrentDirectory(workDirectory);
+		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		Directory.SetCurrentDirectory(previousDirectory);
+		Directory.Delete(workDirectory, true);
+	}
+
+	static void Send(string name)
+	{
+		AnalyticsManager.NewEvent(name);
+		AnalyticsManager.SendEvent();
+	}
+
+	[Fact]
+	public void EventIsSentWithItsUserAndTypedParameters()
+	{
+		AnalyticsManager.SetUser("player", false, 1990);
+		AnalyticsManager.NewEvent("roundEnded");
+		AnalyticsManager.AddParameter("scenario", "tutorial");
+		AnalyticsManager.AddParameter("week", 3);
+		AnalyticsManager.AddParameter("reliability", 0.5f);
+		AnalyticsManager.AddParameter("won", true);
+		AnalyticsManager.SendEvent();
+
+		var (name, data) = Assert.Single(Analytics.sentEvents);
+		Assert.Equal("roundEnded", name);
+		Assert.Equal("tutorial", data["scenario"]);
+		Assert.Equal(3, data["week"]);
+		Assert.Equal(0.5f, data["reliability"]);
+		Assert.Equal(true, data["won"]);
+		Assert.Equal("player", Analytics.userId);
+		Assert.Equal(Gender.Female, Analytics.userGender);
+		Assert.Equal(1990, Analytics.userBirthYear);
+	}
+
+	[Fact]
+	public void RejectedEventsWaitInOrderWithOneMarkerUntilTheLimitLifts()
+	{
+		for (int i = 0; i < 100; i++)
+			Send("fill");
+		Send("first");
+		Send("second");
+		Assert.Equal(100, Analytics.sentEvents.Count);
+
+		Host.Frame(3600f);
+		Send("third");
+		Assert.Equal(new[] { "first", "analyticsTooManyRequests", "second", "third" },
+			Analytics.sentEvents.GetRange(100, 4).ConvertAll(e => e.name));
+
+		// A later run of rejections gets its own marker.
+		for (int i = 0; i < 96; i++)
+			Send("fill");
+		Send("fourth");
+		Host.Frame(3600f);
+		Send("fifth");
+		Assert.Equal(new[] { "fourth", "analyticsTooManyRequests", "fifth" },
+			Analytics.sentEvents.GetRange(200, 3).ConvertAll(e => e.name));
+	}
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class AudioTests : IDisposable, ISFXListener
+{
+	readonly string previousDirectory = Directory.GetCurrentDirectory();
+	readonly string workDirectory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	readonly List<string> heard = new List<string>();
+
+	public AudioTests()
+	{
+		Host.Reset();
+		Directory.CreateDirectory(workDirectory);
+		Directory.SetCurrentDirectory(workDirectory);
+		new GameObject("Pool").AddComponent<Pool>();
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		Directory.SetCurrentDirectory(previousDirectory);
+		Directory.Delete(workDirectory, true);
+	}
+
+	public void OnSFXStart(AudioSource source) => heard.Add("start");
+	public void OnSFXUpdate(AudioSource source, float time) => heard.Add("update");
+	public void OnSFXEnd(AudioSource source) => heard.Add("end");
+
+	[Fact]
+	public void MusicPlaysThePlaylistInOrderAndRestartsWhenSwitchedOn()
+	{
+		PlayerPrefs.SetInt("music", 1);
+		new GameObject("SettingsManager").AddComponent<SettingsManager>();
+		MusicPlayer player = new GameObject("MusicPlayer").AddComponent<MusicPlayer>();
+		player.musicSource = player.gameObject.AddComponent<AudioSource>();
+		AudioClip first = new AudioClip(), second = new AudioClip();
+		player.music = new List<AudioClip> { first, second };
+		Host.Frame(0.1f);
+		Assert.Same(first, player.musicSource.clip);
+
+		player.musicSource.Stop();
+		Host.Frame(0.1f);
+		Assert.Same(second, player.musicSource.clip);
+		player.musicSource.Stop();
+		Host.Frame(0.1f);
+		Assert.Same(first, player.musicSource.clip);
+		player.Next();
+
+		player.SetMusicEnabled(false);
+		for (int i = 0; i < 50; i++)
+			Host.Frame(0.1f);
+		Assert.True(player.musicSource.volume < 0.001f);
+		Assert.True(player.IsPlaying());
+
+		player.SetMusicEnabled(true);
+		Assert.Equal(0.2f, player.musicSource.volume);
+		Assert.Same(first, player.musicSource.clip);
+	}
+
+	[Fact]
+	public void SoundEffectPlaysOnAPooledSourceThatIsReused()
+	{
+		SFXManager sfx = new GameObject("SFXManager").AddComponent<SFXManager>();
+		sfx.isPlayingThreshold = 0.5f;
+		AudioClip knock = new AudioClip();
+
+		SFXManager.Play(knock, this);
+		Assert.Empty(heard);
+
+		sfx.SetSFXEnabled(true);
+		SFXManager.Play(knock, this);
+		AudioSource source = Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableObject>()).GetComponent<AudioSource>();
+		Assert.Same(knock, source.clip);
+		Assert.Equal(0.8f, source.volume);
+		Host.Frame(0.1f);
+		source.Stop();
+		Host.Frame(0.1f);
+		Assert.Equal(new[] { "start", "update", "end" }, heard);
+
+		SFXManager.Play(knock, this, true);
+		Assert.False(source.isPlaying);
+		Host.Frame(0.5f);
+		SFXManager.Play(knock, this, true);
+		Assert.True(source.isPlaying);
+	}
+
+	[Fact]
+	public void LowPassAndFadeOutConverge()
+	{
+		AudioEffects effects = new GameObject("AudioEffects").AddComponent<AudioEffects>();
+		effects.lowPass = effects.gameObject.AddComponent<AudioLowPassFilter>();
+		effects.lowPassEffectModifier = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+
+		effects.SetLowPass(0.5f);
+		effects.FadeOut();
+		for (int i = 0; i < 40; i++)
+			Host.Frame(0.1f);
+		Assert.True(effects.lowPass.enabled);
+		Assert.Equal(11000f, effects.lowPass.cutoffFrequency, 1f);
+		Assert.True(AudioListener.volume < 0.001f);
+
+		effects.DisableLowPass();
+		for (int i = 0; i < 40; i++)
+			Host.Frame(0.1f);
+		Assert.False(effects.lowPass.enabled);
+		Assert.Equal(22000f, effects.lowPass.cutoffFrequency, 1f);
+	}
+}

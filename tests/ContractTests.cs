@@ -1,0 +1,332 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Contracts signed, adjusted, paused, resumed and stopped on the office's screens: the contract
+/// paper, the phone's contract panel and its calls. Scenario 1 of the shipped collection: North
+/// Line Trucking (Port to North), North Desti Express (North to Desti), Direct Road Cargo (Port to
+/// Desti, 180 a TEU in 2 days, insurance 20) and South Rail Link (Port to Desti via South, last mile
+/// 30); the high priority order brings 4 TEU each Monday of weeks 1 to 3, expected on Thursday.
+/// </summary>
+public class ContractTests
+{
+    [Fact]
+    public void ContractSignedOnThePaperCarriesTheOrdersShipments()
+    {
+        using var scene = new TestScene(1);
+        var desk = new Desk(scene.simulation);
+        OrderState order = desk.Order(ProductType.HighPriority);
+        ContractPaper paper = desk.OpenPaper(order, "Direct Road Cargo");
+        int confirmed = 0;
+        scene.simulation.Events.onContractConfirmed += contract => confirmed++;
+
+        paper.CallforCost();
+        desk.Talk();
+        paper.pickupDays[(int)Weekday.Tuesday].OnPointerClick();
+        paper.deliveryDays[2].OnPointerClick();
+        paper.options[2].OnPointerClick();
+        Assert.Equal(Localization.GetTextOffsetted(LocalizationTag.DAY_0, (int)Weekday.Thursday), paper.deliveryField.contentField.text);
+        Assert.Equal(Localization.GetValue(LocalizationUnit.COST_PER_TEU, 180 + 20), paper.costField.contentField.text);
+        paper.Sign();
+        desk.Talk();
+
+        ContractState signed = order.GetContracts().Single();
+        Assert.Equal(1, confirmed);
+        Assert.Equal((ContractStatus.Active, Weekday.Tuesday, 2), (signed.Status, signed.DepartureDay, signed.Schedule.daysUnderwayToShow));
+        Assert.True(signed.IsOptionChecked(ContractOption.InsuranceAgainstLateArrival));
+        scene.PlayUntilRoundEnd(5 * 7);
+        Assert.Equal(3, scene.stats.productStats[ProductType.HighPriority].shipmentsOnTime);
+        Assert.Equal(3 * 4 * 200, scene.stats.productStats[ProductType.HighPriority].costs);
+    }
+
+    [Fact]
+    public void ThePaperCallsNoProviderWithoutDaysOrAKnownPrice()
+    {
+        using var scene = new TestScene(1);
+        var desk = new Desk(scene.simulation);
+        ContractPaper paper = desk.OpenPaper(desk.Order(ProductType.HighPriority), "Direct Road Cargo");
+
+        paper.pickupDays[(int)Weekday.Monday].OnPointerClick();
+        paper.Sign();
+        Assert.Equal(Localization.GetText(LocalizationTag.CONTRACT_INVALID), paper.responseField.text);
+        paper.deliveryDays[2].OnPointerClick();
+        paper.Sign();
+        Assert.Equal(Localization.GetText(LocalizationTag.CONTRACT_NOPRICE), paper.responseField.text);
+        Assert.False(desk.phone.isOpened);
+    }
+
+    [Fact]
+    public void ProvidersRefuseContractsThatOverlapOrDisconnectTheRoute()
+    {
+        using var scene = new TestScene(1);
+        var desk = new Desk(scene.simulation);
+        OrderState order = desk.Order(ProductType.HighPriority);
+        TestScene.Sign(order, desk.Provider("North Line Trucking"), Weekday.Monday);
+        ContractPaper paper = desk.OpenPaper(order, "Direct Road Cargo");
+        paper.CallforCost();
+        desk.Talk();
+        paper.pickupDays[(int)Weekday.Monday].OnPointerClick();
+        paper.deliveryDays[2].OnPointerClick();
+
+        // Both leave from Port: the paper says so and the provider, called all the same, refuses.
+        paper.Sign();
+        Assert.Equal(Localization.GetText(LocalizationTag.CONTRACT_OVERLAP), paper.responseField.text);
+        desk.Talk();
+        Assert.Equal(Localization.GetText(LocalizationTag.PHONE_CALL_CONTRACT_OVERLAP), desk.call.responseField.text);
+        Assert.Equal("North Line Trucking", order.GetContracts().Single().Provider.name);
+
+        // The order's other contracts, by provider and last mile, against a new one.
+        var cases = new (string[] active, string draft, bool lastMile, AcceptContractResult result)[]
+        {
+            (new[] { "North Line Trucking" }, "North Desti Express", false, AcceptContractResult.Accepted),
+            (new[] { "North Line Trucking" }, "South Rail Link", false, AcceptContractResult.RouteOverlap),
+            (new[] { "North Desti Express" }, "South Rail Link", false, AcceptContractResult.RouteDisconnect),
+            (new[] { "North Desti Express" }, "South Rail Link", true, AcceptContractResult.RouteOverlap),
+            (new[] { "North Desti Express" }, "North Desti Express", false, AcceptContractResult.RouteDisconnect),
+            (new[] { "North Line Trucking", "North Desti Express" }, "North Desti Express", false, AcceptContractResult.RouteOverlap),
+            (new[] { "Direct Road Cargo" }, "North Desti Express", false, AcceptContractResult.RouteOverlap),
+        };
+        OrderState other = desk.Order(ProductType.MediumPriority);
+        foreach (var (active, draft, lastMile, result) in cases)
+        {
+            foreach (ContractState contract in other.GetContracts())
+                contract.StopContract();
+            foreach (string name in active)
+                TestScene.Sign(other, desk.Provider(name), Weekday.Tuesday);
+            ContractState contractDraft = GameInput.CreateDraftContract(other, desk.Provider(draft));
+            contractDraft.SetOptionChecked(ContractOption.IncludingLastMile, lastMile);
+            Assert.Equal(result, other.AcceptsNewContract(contractDraft));
+        }
+        // A contract with last mile covers the whole route; its replacement does not overlap it.
+        OrderState low = desk.Order(ProductType.LowPriority);
+        TestScene.Sign(low, desk.Provider("South Rail Link"), Weekday.Tuesday, ContractOption.IncludingLastMile);
+        ContractState replaced = low.GetContracts().Single();
+        Assert.True(low.IsRouteFulfilled());
+        Assert.Equal(AcceptContractResult.Accepted, low.AcceptsNewContract(GameInput.CreateDraftContractFromExisting(replaced)));
+        Assert.Equal(AcceptContractResult.RouteOverlap, low.AcceptsNewContract(GameInput.CreateDraftContract(low, desk.Provider("North Desti Express"))));
+    }
+
+    [Fact]
+    public void CallsPauseResumeAndStopAContractAndWaitingShipmentsFollowIt()
+    {
+        using var scene = new TestScene(1);
+        var desk = new Desk(scene.simulation);
+        OrderState order = desk.Order(ProductType.HighPriority);
+        TestScene.Sign(order, desk.Provider("Direct Road Cargo"), Weekday.Tuesday);
+        ContractState contract = order.GetContracts().Single();
+        ContractInquiryUI inquiry = desk.phone.contractUI;
+        inquiry.Setup(contract);
+
+        inquiry.CallToPause();
+        desk.Talk();
+        Assert.Equal(ContractStatus.Paused, contract.Status);
+        desk.PlayUntil(new Date(1, Weekday.Wednesday));
+        Shipment first = desk.Shipments(order).Single();
+        Assert.Equal((Location.Port, Location.None), (first.Location, first.NextLocation));
+
+        inquiry.Setup(contract);
+        Assert.Equal(Localization.GetText(LocalizationTag.PHONE_CALL_FOR_UNPAUSE).ToLower(), inquiry.callToPauseField.text);
+        inquiry.CallToPause();
+        desk.Talk();
+        Assert.Equal(ContractStatus.Active, contract.Status);
+        desk.PlayUntil(new Date(2, Weekday.Wednesday));
+        // The week 1 shipment waited for the contract and left with week 2's.
+        Assert.All(desk.Shipments(order), shipment => Assert.Equal((Location.Desti, contract), (shipment.NextLocation, shipment.Contract)));
+
+        inquiry.CallToCancel();
+        desk.Talk();
+        Assert.Equal(ContractStatus.Stopped, contract.Status);
+        Assert.Empty(order.GetContracts());
+        desk.PlayUntil(new Date(3, Weekday.Wednesday));
+        Shipment last = desk.Shipments(order).Single(shipment => shipment.Week == 3);
+        Assert.Equal((Location.Port, null), (last.Location, last.Contract));
+        Assert.Equal(2 * 4, order.ArrivedTEU);
+    }
+
+    [Fact]
+    public void AdjustingAContractReplacesItAndWaitingShipmentsLeaveOnTheNewDay()
+    {
+        using var scene = new TestScene(1);
+        var desk = new Desk(scene.simulation);
+        OrderState order = desk.Order(ProductType.HighPriority);
+        TestScene.Sign(order, desk.Provider("Direct Road Cargo"), Weekday.Tuesday);
+        ContractState old = order.GetContracts().Single();
+        desk.phone.contractUI.Setup(old);
+
+        desk.phone.contractUI.CallToAdjust();
+        desk.Talk();
+        ContractPaper paper = desk.signing.contract;
+        Assert.True(paper.gameObject.activeSelf);
+        Assert.True(paper.pickupDays[(int)Weekday.Tuesday].IsChecked() && paper.deliveryDays[2].IsChecked());
+        paper.CallforCost();
+        desk.Talk();
+        paper.pickupDays[(int)Weekday.Wednesday].OnPointerClick();
+        paper.Sign();
+        desk.Talk();
+
+        ContractState adjusted = order.GetContracts().Single();
+        Assert.NotSame(old, adjusted);
+        Assert.Equal((ContractStatus.Stopped, ContractStatus.Active, Weekday.Wednesday), (old.Status, adjusted.Status, adjusted.DepartureDay));
+        desk.PlayUntil(new Date(1, Weekday.Tuesday));
+        Assert.Equal(Location.None, desk.Shipments(order).Single().NextLocation);
+        desk.PlayUntil(new Date(1, Weekday.Wednesday));
+        Assert.Equal(adjusted, desk.Shipments(order).Single().Contract);
+
+        // Resuming is refused like signing when the route is covered meanwhile.
+        adjusted.PauseContract();
+        TestScene.Sign(order, desk.Provider("North Line Trucking"), Weekday.Monday);
+        TestScene.Sign(order, desk.Provider("North Desti Express"), Weekday.Tuesday);
+        desk.phone.contractUI.Setup(adjusted);
+        desk.phone.contractUI.CallToPause();
+        desk.Talk();
+        Assert.Equal(ContractStatus.Paused, adjusted.Status);
+        Assert.Equal(Localization.GetText(LocalizationTag.PHONE_CALL_CONTRACT_OVERLAP), desk.call.responseField.text);
+    }
+
+    [Fact]
+    public void CallingForCostTeachesTheProvidersPricesUnlessHungUpBefore()
+    {
+        using var scene = new TestScene(1);
+        var desk = new Desk(scene.simulation);
+        ContractPaper paper = desk.OpenPaper(desk.Order(ProductType.HighPriority), "South Rail Link");
+        ProviderState provider = desk.Provider("South Rail Link");
+        int learned = 0;
+        provider.onPricingLearned += state => learned++;
+        paper.pickupDays[(int)Weekday.Tuesday].OnPointerClick();
+        paper.deliveryDays[2].OnPointerClick();
+        Assert.True(paper.callForCostButton.gameObject.activeSelf);
+        Assert.Equal("", paper.costField.contentField.text);
+
+        paper.CallforCost();
+        desk.call.HangUp();
+        desk.Talk();
+        Assert.False(provider.IsPricingLearned);
+
+        paper.CallforCost();
+        desk.Talk();
+        Assert.True(provider.IsPricingLearned);
+        Assert.Equal(1, learned);
+        Assert.False(paper.callForCostButton.gameObject.activeSelf);
+        Assert.Equal(Localization.GetValue(LocalizationUnit.COST_PER_TEU, 110), paper.costField.contentField.text);
+        Assert.False(desk.Provider("Direct Road Cargo").IsPricingLearned);
+    }
+
+    /// <summary>
+    /// The office's desk and phone as its Unity scene holds them: each reference the inspector
+    /// fills is an object of its own below the one that refers to it, except the managers and
+    /// singletons, which are shared, and prefabs, which are assets.
+    /// </summary>
+    sealed class Desk
+    {
+        public readonly PhoneUI phone;
+        public readonly CallProviderUI call;
+        public readonly SigningUI signing;
+        readonly GameSimulation simulation;
+        readonly GameObject root = new GameObject("Office");
+        readonly GameObject assets = new GameObject("Prefabs");
+        readonly List<Component> singletons = new List<Component>();
+
+        public Desk(GameSimulation simulation)
+        {
+            this.simulation = simulation;
+            root.SetActive(false);
+            assets.SetActive(false);
+            phone = Build<PhoneUI>(root.transform);
+            call = phone.callUI;
+            signing = Build<SigningUI>(root.transform);
+            Build<WatchesUI>(root.transform);
+            Build<TutorialManager>(root.transform);
+            Build<Localization>(root.transform);
+            Build<IconManager>(root.transform).providerLogos.AddRange(new Sprite[Enum.GetValues(typeof(ProviderIcon)).Length]);
+            signing.orderPaper.productTypeIcons.AddRange(new Sprite[Enum.GetValues(typeof(ProductType)).Length]);
+            ContractPaper paper = signing.contract;
+            paper.pickupDays = Checkboxes(paper, 7, "pickup");
+            paper.deliveryDays = Checkboxes(paper, 6, "delivery");
+            paper.options = Checkboxes(paper, 4, "");
+            root.SetActive(true);
+            // The clock's Start announces week 0.
+            Host.Frame(0f);
+        }
+
+        public OrderState Order(ProductType product) =>
+            simulation.State.GetOrderStates().Single(order => order.Order.productTypeEnum == product);
+
+        public ProviderState Provider(string name) => simulation.State.GetProviderByID(name);
+
+        public IEnumerable<Shipment> Shipments(OrderState order) =>
+            simulation.State.GetShipments().Where(shipment => shipment.OrderState == order);
+
+        /// <summary>
+        /// As SigningUI.PickCard does once a provider's card is picked for the order.
+        /// </summary>
+        public ContractPaper OpenPaper(OrderState order, string provider)
+        {
+            signing.contract.gameObject.SetActive(true);
+            signing.contract.Setup(order.Order, Provider(provider).Provider);
+            return signing.contract;
+        }
+
+        /// <summary>
+        /// Frames until the call is over and the phone put down; the clock stays where it is.
+        /// </summary>
+        public void Talk()
+        {
+            for (int frame = 0; frame < 100 && phone.isOpened; frame++)
+                Host.Frame(0.5f);
+            Assert.False(phone.isOpened);
+        }
+
+        public void PlayUntil(Date date)
+        {
+            while (simulation.Clock.Date.CompareTo(date) < 0)
+                simulation.Clock.StartNextDay();
+        }
+
+        List<Checkbox> Checkboxes(Component paper, int count, string radioGroup) =>
+            Enumerable.Range(0, count).Select(i =>
+            {
+                Checkbox checkbox = Build<Checkbox>(paper.transform);
+                checkbox.onLoadRadioGroup = radioGroup;
+                return checkbox;
+            }).ToList();
+
+        T Build<T>(Transform parent) where T : Component => (T)Build(typeof(T), parent);
+
+        Component Build(Type type, Transform parent)
+        {
+            var gameObject = new GameObject(type.Name);
+            gameObject.transform.SetParent(parent);
+            var component = (Component)typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(type).Invoke(gameObject, null);
+            if (component is InternalSingletonBaseMethodsBehaviour)
+                singletons.Add(component);
+            for (Type declaring = type; declaring.Namespace == null; declaring = declaring.BaseType)
+                foreach (FieldInfo field in declaring.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.GetValue(component) != null)
+                        continue;
+                    if (field.Name.EndsWith("Prefab"))
+                        field.SetValue(component, Build(field.FieldType, assets.transform));
+                    else if (field.FieldType == typeof(GameObject))
+                    {
+                        var child = new GameObject(field.Name);
+                        child.transform.SetParent(gameObject.transform);
+                        field.SetValue(component, child);
+                    }
+                    else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
+                        field.SetValue(component, Shared(field.FieldType) ?? Build(field.FieldType, gameObject.transform));
+                    else if (field.FieldType.IsArray)
+                        field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+                    else if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                        field.SetValue(component, Activator.CreateInstance(field.FieldType));
+                }
+            return component;
+        }
+
+        Component Shared(Type type) => type.Namespace != null ? null :
+            singletons.FirstOrDefault(type.IsInstanceOfType) ?? UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType);
+    }
+}
