@@ -1,27 +1,12 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Analytics;
 using Xunit;
 
-public class AnalyticsTests : IDisposable
+public class AnalyticsTests : ScratchDirectory
 {
-	readonly string previousDirectory = Directory.GetCurrentDirectory();
-	readonly string workDirectory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-
 	public AnalyticsTests()
 	{
-		Host.Reset();
-		Directory.CreateDirectory(workDirectory);
-		Directory.SetCurrentDirectory(workDirectory);
 		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
-	}
-
-	public void Dispose()
-	{
-		Host.Reset();
-		Directory.SetCurrentDirectory(previousDirectory);
-		Directory.Delete(workDirectory, true);
 	}
 
 	static void Send(string name)

@@ -1,28 +1,14 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class AudioTests : IDisposable, ISFXListener
+public class AudioTests : ScratchDirectory, ISFXListener
 {
-	readonly string previousDirectory = Directory.GetCurrentDirectory();
-	readonly string workDirectory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 	readonly List<string> heard = new List<string>();
 
 	public AudioTests()
 	{
-		Host.Reset();
-		Directory.CreateDirectory(workDirectory);
-		Directory.SetCurrentDirectory(workDirectory);
 		new GameObject("Pool").AddComponent<Pool>();
-	}
-
-	public void Dispose()
-	{
-		Host.Reset();
-		Directory.SetCurrentDirectory(previousDirectory);
-		Directory.Delete(workDirectory, true);
 	}
 
 	public void OnSFXStart(AudioSource source) => heard.Add("start");

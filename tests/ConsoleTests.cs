@@ -85,18 +85,19 @@ public class ConsoleTests : IDisposable
         Host.Frame(0f);
         bool before = CheatManager.cheatsEnabled;
 
-        string answer = Type("cheats");
-        Assert.Equal(!before, CheatManager.cheatsEnabled);
-        Assert.Equal(before ? "Cheats disabled!" : "Cheats enabled!\nCtrl+E: end the round\nCtrl+S: show the report", answer);
+        string[] answers = { Type("cheats"), Type("cheats") };
+        Assert.Equal(before, CheatManager.cheatsEnabled);
+        Assert.Equal(new[] { "Cheats disabled!", "Cheats enabled!\nCtrl+E: end the round\nCtrl+S: show the report" }, answers.OrderBy(a => a));
 
         Input.SetKey(KeyCode.LeftControl, true);
         Input.SetKey(KeyCode.LeftShift, true);
         Input.SetKey(KeyCode.LeftAlt, true);
         Input.SetKey(KeyCode.C, true);
         Host.Frame(0f);
-        Assert.Equal(!before, CheatManager.cheatsEnabled);
+        Assert.Equal(before, CheatManager.cheatsEnabled);
         Input.SetKey(KeyCode.C, false);
         Host.Frame(0f);
-        Assert.Equal(before, CheatManager.cheatsEnabled);
+        Assert.Equal(!before, CheatManager.cheatsEnabled);
+        Type("cheats");
     }
 }

@@ -1,28 +1,13 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class LogTests : IDisposable
+public class LogTests : ScratchDirectory
 {
-	readonly string previousDirectory = Directory.GetCurrentDirectory();
-	readonly string workDirectory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-
 	public LogTests()
 	{
-		Host.Reset();
-		Directory.CreateDirectory(workDirectory);
-		Directory.SetCurrentDirectory(workDirectory);
 		new GameObject("EventSystem").AddComponent<EventSystem>();
-	}
-
-	public void Dispose()
-	{
-		Host.Reset();
-		Directory.SetCurrentDirectory(previousDirectory);
-		Directory.Delete(workDirectory, true);
 	}
 
 	static Log BuildPanel()

@@ -116,7 +116,11 @@ public class RoundEndTests
         Assert.Equal("Monday", (string)confirmed["simulationWeekdayName"]);
         Assert.Equal(2, json["playerActions"].Count());
         Assert.All(json["simulationEvents"], e => Assert.StartsWith("SimEvent_", (string)e["eventName"]));
-        Assert.Contains(json["simulationEvents"], e => (string)e["eventName"] == "SimEvent_ShipmentArrived" && (int)e["simulationWeek"] == 1);
+        // Tuesday's shipment reaches North a day later.
+        JToken arrived = json["simulationEvents"].First(e => (string)e["eventName"] == "SimEvent_ShipmentArrived");
+        Assert.Equal("North", (string)arrived["toLocation"]);
+        Assert.Equal(new[] { 1, (int)Weekday.Wednesday }, new[] { (int)arrived["simulationWeek"], (int)arrived["simulationWeekday"] });
+        Assert.Equal("Wednesday", (string)arrived["simulationWeekdayName"]);
         Assert.All(json["scoreMutations"], e => Assert.StartsWith("ScoreChange_", (string)e["eventName"]));
     }
 }

@@ -143,15 +143,8 @@ public class ScenarioImportTests
         using var scene = Scene(2, Collection);
         File.Delete("Data/TestScenario.json");
         Host.onLoadScene = index => Program.BuildOfficeScene();
-        try
-        {
-            // What LoadScenario does once the licence lets it through.
-            SceneManager.LoadScene(1);
-        }
-        finally
-        {
-            Host.onLoadScene = null;
-        }
+        // What LoadScenario does once the licence lets it through.
+        SceneManager.LoadScene(1);
 
         Assert.True(scene.simulation == null);
         GameSimulation simulation = UnityEngine.Object.FindObjectOfType<GameSimulation>();

@@ -1,31 +1,12 @@
-using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class SettingsTests : IDisposable
+public class SettingsTests : ScratchDirectory
 {
-	readonly string previousDirectory = Directory.GetCurrentDirectory();
-	readonly string workDirectory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-
 	SettingsManager settings;
 	SettingButton musicButton;
 	SFXManager sfx;
-
-	public SettingsTests()
-	{
-		Host.Reset();
-		Directory.CreateDirectory(workDirectory);
-		Directory.SetCurrentDirectory(workDirectory);
-	}
-
-	public void Dispose()
-	{
-		Host.Reset();
-		Directory.SetCurrentDirectory(previousDirectory);
-		Directory.Delete(workDirectory, true);
-	}
 
 	static UnityEventBool Listeners(SettingsManager.Setting setting)
 	{

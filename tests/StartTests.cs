@@ -10,32 +10,22 @@ using Xunit;
 /// The start program as a player runs it: typed lines fed to Program.Run, in a scratch working
 /// directory holding a copy of the shipped Data/.
 /// </summary>
-public class StartTests : IDisposable
+public class StartTests : ScratchDirectory
 {
-    readonly string previousDirectory = Directory.GetCurrentDirectory();
-    readonly string workDirectory = Path.Combine(Path.GetTempPath(), "game-start-" + Guid.NewGuid().ToString("N"));
     readonly List<string> logged = new List<string>();
 
     public StartTests()
     {
-        Host.Reset();
         TestScene.ForgetCollection();
-        // A new start of the game begins at scenario 0, whatever an earlier test chose.
-        typeof(ScenarioImporter).GetProperty("scenarioID").SetValue(null, 0);
-        Directory.CreateDirectory(Path.Combine(workDirectory, "Data"));
         File.Copy(Path.Combine(previousDirectory, "Data", "ScenarioCollection.json"), Path.Combine(workDirectory, "Data", "ScenarioCollection.json"));
-        Directory.SetCurrentDirectory(workDirectory);
         Application.logMessageReceived += Record;
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         Application.logMessageReceived -= Record;
-        Host.Reset();
-        Host.onLoadScene = null;
+        base.Dispose();
         TestScene.ForgetCollection();
-        Directory.SetCurrentDirectory(previousDirectory);
-        Directory.Delete(workDirectory, true);
     }
 
     void Record(string condition, string stackTrace, LogType type) => logged.Add(condition);

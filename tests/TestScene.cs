@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -9,22 +8,16 @@ using UnityEngine;
 /// editorInitialScenarioIndex): never through the licence. Scenario 0 is the baked tutorial; the
 /// others come from the given collection, else from the shipped Data/ScenarioCollection.json.
 /// </summary>
-public sealed class TestScene : IDisposable
+public sealed class TestScene : ScratchDirectory
 {
     public readonly GameSimulation simulation;
     public RoundStats stats;
     public Date roundEndDate;
 
-    readonly string previousDirectory = Directory.GetCurrentDirectory();
-    readonly string workDirectory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-
     public TestScene(int scenarioIndex, string collectionJson = null)
     {
-        Host.Reset();
-        Directory.CreateDirectory(Path.Combine(workDirectory, "Data"));
         File.WriteAllText(Path.Combine(workDirectory, "Data", "TestScenario.json"),
             collectionJson ?? File.ReadAllText(Path.Combine(previousDirectory, "Data", "ScenarioCollection.json")));
-        Directory.SetCurrentDirectory(workDirectory);
         Application.isEditor = true;
         ForgetCollection();
 
@@ -49,21 +42,20 @@ public sealed class TestScene : IDisposable
         };
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
-        Host.Reset();
+        base.Dispose();
         ForgetCollection();
-        Directory.SetCurrentDirectory(previousDirectory);
-        Directory.Delete(workDirectory, true);
     }
 
     /// <summary>
     /// The collection is read once per process; forgetting it lets a scene read it afresh and take
-    /// its own editorInitialScenarioIndex, as a new start of the game would.
+    /// its own editorInitialScenarioIndex, as a new start of the game would (at scenario 0).
     /// </summary>
     public static void ForgetCollection()
     {
         typeof(ScenarioImporter).GetField("collectionFirstTimeLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        typeof(ScenarioImporter).GetProperty("scenarioID").SetValue(null, 0);
         ScenarioImporter.scenarios.Clear();
     }
 

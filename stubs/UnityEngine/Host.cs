@@ -55,6 +55,7 @@ namespace UnityEngine
             objects.Clear(); roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             frameCount = 0; phase = 0;
             quitRequested = false;
+            onLoadScene = null;
             Time.ResetAll();
             Input.ResetAll();
             PlayerPrefs.Forget();
