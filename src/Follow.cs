@@ -10,7 +10,6 @@ public class Follow : MonoBehaviour
 	// Late, so the followed transform has already moved this frame.
 	void LateUpdate()
 	{
-		if (toFollow != null)
-			transform.position = toFollow.position;
+		transform.position = toFollow.position;
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -17,20 +18,31 @@ public class GameScoring : MonoBehaviour
     [SerializeField]
     private GameState state;
 
-    public int Cost { get; private set; }
-    public int CO2 { get; private set; }
+    public readonly Dictionary<ProductType, ProductScore> scoreByProduct = new Dictionary<ProductType, ProductScore>();
+
+    public int Cost
+    {
+        get { return scoreByProduct.Values.Sum(score => score.cost); }
+    }
+
+    public int CO2
+    {
+        get { return scoreByProduct.Values.Sum(score => score.CO2); }
+    }
+
     /// <summary>
     /// Seconds of desk time over all products.
     /// </summary>
-    public float Workload { get; private set; }
-
-    public readonly Dictionary<ProductType, ProductScore> scoreByProduct = new Dictionary<ProductType, ProductScore>();
+    public float Workload
+    {
+        get { return scoreByProduct.Values.Sum(score => score.workload); }
+    }
 
     void Awake()
     {
         state = ZKUtils.FindObjectIfNull(state);
 
-        foreach (ProductType productType in System.Enum.GetValues(typeof(ProductType)))
+        foreach (ProductType productType in EnumUtils.List<ProductType>())
         {
             scoreByProduct.Add(productType, new ProductScore());
         }
@@ -38,25 +50,21 @@ public class GameScoring : MonoBehaviour
 
     public void IncreaseCost(ProductType productType, int amount)
     {
-        Cost += amount;
         scoreByProduct[productType].cost += amount;
     }
 
     public void DecreaseCost(ProductType productType, int amount)
     {
-        Cost -= amount;
         scoreByProduct[productType].cost -= amount;
     }
 
     public void IncreaseCO2(ProductType productType, int amount)
     {
-        CO2 += amount;
         scoreByProduct[productType].CO2 += amount;
     }
 
     public void IncreaseWorkload(ProductType productType, float amount)
     {
-        Workload += amount;
         scoreByProduct[productType].workload += amount;
     }
 

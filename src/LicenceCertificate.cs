@@ -84,13 +84,13 @@ public class LicenceCertificate
     /// Takes a signed answer of the server. Every status is kept, so a licence the server no longer
     /// finds valid stops granting access; only a valid one updates the rest.
     /// </summary>
-    public void SetValidation(LicenceApiCommunicator.LicenceValidationResponse response, string deviceId)
+    public void SetValidation(LicenceApiCommunicator.LicenceValidationResponse response)
     {
         licenceStatus = response.licenceStatus;
         if (licenceStatus != LicenceApiCommunicator.LicenceValidationStatus.VALID.ToString()) return;
 
         wasActivated = true;
-        this.deviceId = deviceId;
+        deviceId = SystemInfo.deviceUniqueIdentifier;
         licensedTo = response.owner;
         activationTime = ParseTime(response.activationTime);
         validUntilTime = ParseTime(response.validUntil);

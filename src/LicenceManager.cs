@@ -146,7 +146,7 @@ public class LicenceManager : SingletonBehaviour<LicenceManager>
         var status = (LicenceApiCommunicator.LicenceValidationStatus)Enum.Parse(typeof(LicenceApiCommunicator.LicenceValidationStatus), response.licenceStatus);
 
         isOnline = true;
-        licence.SetValidation(response, SystemInfo.deviceUniqueIdentifier);
+        licence.SetValidation(response);
         SaveLicence();
 
         switch (status)

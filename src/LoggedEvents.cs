@@ -736,56 +736,34 @@ public class SimEvent_ShipmentCreated : SimEvent_BaseShipmentEvent
     }
 }
 
+/// <summary>
+/// Names the shipment as SimEvent_ShipmentCreated does, for the shipment events below.
+/// </summary>
 [System.Serializable]
-public class SimEvent_ShipmentDeparted : SimEvent_BaseShipmentEvent
+public class SimEvent_BaseShipmentIDEvent : SimEvent_BaseShipmentEvent
 {
     public int shipmentGeneratedID_InRound;
     public int shipmentGeneratedID_InOrder;
     public int orderGeneratedID;
-    public string fromLocation;
-    public string toLocation;
 
-    public SimEvent_ShipmentDeparted(Shipment shipment, Location from, Location to) : base()
+    public SimEvent_BaseShipmentIDEvent(Shipment shipment) : base()
     {
         this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
         this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
         this.orderGeneratedID = shipment.Order.generatedID;
-        this.fromLocation = from.ToString();
-        this.toLocation = to.ToString();
     }
 }
 
 [System.Serializable]
-public class SimEvent_ShipmentArrived : SimEvent_BaseShipmentEvent
+public class SimEvent_BaseShipmentMoveEvent : SimEvent_BaseShipmentIDEvent
 {
-    public int shipmentGeneratedID_InRound;
-    public int shipmentGeneratedID_InOrder;
-    public int orderGeneratedID;
     public string fromLocation;
     public string toLocation;
 
-    public SimEvent_ShipmentArrived(Shipment shipment, Location from, Location to) : base()
+    public SimEvent_BaseShipmentMoveEvent(Shipment shipment, Location from, Location to) : base(shipment)
     {
-        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
-        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
-        this.orderGeneratedID = shipment.Order.generatedID;
         this.fromLocation = from.ToString();
         this.toLocation = to.ToString();
-    }
-}
-
-[System.Serializable]
-public class SimEvent_ShipmentTooLate : SimEvent_BaseShipmentEvent
-{
-    public int shipmentGeneratedID_InRound;
-    public int shipmentGeneratedID_InOrder;
-    public int orderGeneratedID;
-
-    public SimEvent_ShipmentTooLate(Shipment shipment) : base()
-    {
-        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
-        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
-        this.orderGeneratedID = shipment.Order.generatedID;
     }
 }
 
@@ -793,89 +771,80 @@ public class SimEvent_ShipmentTooLate : SimEvent_BaseShipmentEvent
 /// The incident events leave incidentID null when no incident is given.
 /// </summary>
 [System.Serializable]
-public class SimEvent_ShipmentBlocked : SimEvent_BaseShipmentEvent
+public class SimEvent_BaseShipmentIncidentEvent : SimEvent_BaseShipmentIDEvent
 {
-    public int shipmentGeneratedID_InRound;
-    public int shipmentGeneratedID_InOrder;
-    public int orderGeneratedID;
     public string incidentID;
 
-    public SimEvent_ShipmentBlocked(Shipment shipment, IncidentState incident) : base()
+    public SimEvent_BaseShipmentIncidentEvent(Shipment shipment, IncidentState incident) : base(shipment)
     {
-        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
-        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
-        this.orderGeneratedID = shipment.Order.generatedID;
         this.incidentID = incident != null ? incident.Incident.ID : null;
     }
 }
 
 [System.Serializable]
-public class SimEvent_ShipmentDelayed : SimEvent_BaseShipmentEvent
+public class SimEvent_ShipmentDeparted : SimEvent_BaseShipmentMoveEvent
 {
-    public int shipmentGeneratedID_InRound;
-    public int shipmentGeneratedID_InOrder;
-    public int orderGeneratedID;
-    public string incidentID;
+    public SimEvent_ShipmentDeparted(Shipment shipment, Location from, Location to) : base(shipment, from, to)
+    {
+    }
+}
+
+[System.Serializable]
+public class SimEvent_ShipmentArrived : SimEvent_BaseShipmentMoveEvent
+{
+    public SimEvent_ShipmentArrived(Shipment shipment, Location from, Location to) : base(shipment, from, to)
+    {
+    }
+}
+
+[System.Serializable]
+public class SimEvent_ShipmentTooLate : SimEvent_BaseShipmentIDEvent
+{
+    public SimEvent_ShipmentTooLate(Shipment shipment) : base(shipment)
+    {
+    }
+}
+
+[System.Serializable]
+public class SimEvent_ShipmentBlocked : SimEvent_BaseShipmentIncidentEvent
+{
+    public SimEvent_ShipmentBlocked(Shipment shipment, IncidentState incident) : base(shipment, incident)
+    {
+    }
+}
+
+[System.Serializable]
+public class SimEvent_ShipmentDelayed : SimEvent_BaseShipmentIncidentEvent
+{
     public int delayDays;
 
-    public SimEvent_ShipmentDelayed(Shipment shipment, IncidentState incident, int delayDays) : base()
+    public SimEvent_ShipmentDelayed(Shipment shipment, IncidentState incident, int delayDays) : base(shipment, incident)
     {
-        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
-        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
-        this.orderGeneratedID = shipment.Order.generatedID;
-        this.incidentID = incident != null ? incident.Incident.ID : null;
         this.delayDays = delayDays;
     }
 }
 
 [System.Serializable]
-public class SimEvent_SynchroTriggered : SimEvent_BaseShipmentEvent
+public class SimEvent_SynchroTriggered : SimEvent_BaseShipmentIncidentEvent
 {
-    public int shipmentGeneratedID_InRound;
-    public int shipmentGeneratedID_InOrder;
-    public int orderGeneratedID;
-    public string incidentID;
-
-    public SimEvent_SynchroTriggered(Shipment shipment, IncidentState incident) : base()
+    public SimEvent_SynchroTriggered(Shipment shipment, IncidentState incident) : base(shipment, incident)
     {
-        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
-        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
-        this.orderGeneratedID = shipment.Order.generatedID;
-        this.incidentID = incident != null ? incident.Incident.ID : null;
     }
 }
 
 [System.Serializable]
-public class SimEvent_TruckingTriggered : SimEvent_BaseShipmentEvent
+public class SimEvent_TruckingTriggered : SimEvent_BaseShipmentIncidentEvent
 {
-    public int shipmentGeneratedID_InRound;
-    public int shipmentGeneratedID_InOrder;
-    public int orderGeneratedID;
-    public string incidentID;
-
-    public SimEvent_TruckingTriggered(Shipment shipment, IncidentState incident) : base()
+    public SimEvent_TruckingTriggered(Shipment shipment, IncidentState incident) : base(shipment, incident)
     {
-        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
-        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
-        this.orderGeneratedID = shipment.Order.generatedID;
-        this.incidentID = incident != null ? incident.Incident.ID : null;
     }
 }
 
 [System.Serializable]
-public class SimEvent_InsuranceTriggered : SimEvent_BaseShipmentEvent
+public class SimEvent_InsuranceTriggered : SimEvent_BaseShipmentIncidentEvent
 {
-    public int shipmentGeneratedID_InRound;
-    public int shipmentGeneratedID_InOrder;
-    public int orderGeneratedID;
-    public string incidentID;
-
-    public SimEvent_InsuranceTriggered(Shipment shipment, IncidentState incident) : base()
+    public SimEvent_InsuranceTriggered(Shipment shipment, IncidentState incident) : base(shipment, incident)
     {
-        this.shipmentGeneratedID_InRound = shipment.generatedID_InRound;
-        this.shipmentGeneratedID_InOrder = shipment.generatedID_InOrder;
-        this.orderGeneratedID = shipment.Order.generatedID;
-        this.incidentID = incident != null ? incident.Incident.ID : null;
     }
 }
 #endregion

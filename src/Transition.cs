@@ -145,19 +145,16 @@ public static class Transition
 		Transform previousTarget = activeTarget;
 		activeTransitionLabel = label;
 		activeTarget = target.transform;
-		try
+
+		// Inactive children take part too: a popper on an inactive object jumps to its end.
+		foreach (IPoppable p in target.GetComponentsInChildren<IPoppable>(true))
 		{
-			// Inactive children take part too: a popper on an inactive object jumps to its end.
-			foreach (IPoppable p in target.GetComponentsInChildren<IPoppable>(true))
-			{
-				if (children || ((Component)p).gameObject == target)
-					transition(p);
-			}
+			if (children || ((Component)p).gameObject == target)
+				transition(p);
 		}
-		finally
-		{
-			activeTransitionLabel = previousLabel;
-			activeTarget = previousTarget;
-		}
+
+		// A transition started by a popper runs inside this one, so the outer one is restored.
+		activeTransitionLabel = previousLabel;
+		activeTarget = previousTarget;
 	}
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class SmartConsole
+public static class SmartConsole
 {
     public delegate void ConsoleCommandFunction(string parameters);
 

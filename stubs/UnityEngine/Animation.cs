@@ -18,13 +18,10 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        List<Keyframe> list = new List<Keyframe>();
+        readonly List<Keyframe> list = new List<Keyframe>();
+        internal AnimationCurve() { }
 
-        public Keyframe[] keys
-        {
-            get => list.ToArray();
-            set { list = new List<Keyframe>(value ?? new Keyframe[0]); list.Sort((a, b) => a.time.CompareTo(b.time)); }
-        }
+        public Keyframe[] keys => list.ToArray();
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {

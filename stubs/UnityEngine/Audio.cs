@@ -5,10 +5,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
+        internal AudioSource() { }
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
-        public float time { get; set; }
+        public float time { get; private set; }
         public bool isPlaying { get; private set; }
 
         // Without a clip there is nothing to play, as in Unity.
@@ -23,6 +24,7 @@ namespace UnityEngine
 
     public class AudioLowPassFilter : Behaviour
     {
+        internal AudioLowPassFilter() { }
         public float cutoffFrequency { get; set; } = 5000;
     }
 }

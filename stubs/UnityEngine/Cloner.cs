@@ -84,6 +84,13 @@ namespace UnityEngine
 
         static object Copy(object v, Dictionary<object, object> map) => Copy(v, map, out _);
 
+        static bool IsUnityEvent(Type t)
+        {
+            for (; t != null; t = t.BaseType)
+                if (t == typeof(Events.UnityEvent) || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>)) return true;
+            return false;
+        }
+
         // Engine objects map to their clones (or stay); lists, arrays and the project's serializable
         // classes and structs are copied deeply; anything else is shared.
         static object Copy(object v, Dictionary<object, object> map, out bool shared)
@@ -93,7 +100,7 @@ namespace UnityEngine
             if (v is Object uo) return map.TryGetValue(uo, out var m) ? m : uo;
             var t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate) return v;
-            if (v is Events.UnityEventBase) return Activator.CreateInstance(t, true); // runtime listeners are not copied
+            if (IsUnityEvent(t)) return Activator.CreateInstance(t, true); // runtime listeners are not copied
             if (!t.IsValueType && map.TryGetValue(v, out var done)) return done;
             if (v is Array a)
             {

@@ -7,6 +7,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
+        internal Component() { }
 
         public GameObject gameObject => go;
         public Transform transform => go?.tr;
@@ -45,6 +46,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         internal bool enabledFlag = true;
+        internal Behaviour() { }
 
         // Turning it on or off calls OnEnable/OnDisable while the object is active.
         public bool enabled

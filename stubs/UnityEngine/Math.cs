@@ -68,7 +68,7 @@ namespace UnityEngine
     [Serializable]
     public struct Quaternion
     {
-        public float x, y, z, w;
+        [SerializeField] internal float x, y, z, w;
         internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
@@ -158,7 +158,8 @@ namespace UnityEngine
     [Serializable]
     public struct Color
     {
-        public float r, g, b, a;
+        [SerializeField] internal float r, g, b;
+        public float a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static Color red => new Color(1, 0, 0, 1);

@@ -8,6 +8,7 @@ namespace UnityEngine
     {
         // Lifecycle state kept by Host.
         internal bool awoken, onEnabled, started;
+        protected MonoBehaviour() { }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -31,7 +32,7 @@ namespace UnityEngine
         public void CancelInvoke() => Host.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
     }
 
-    public class YieldInstruction { }
+    public class YieldInstruction { internal YieldInstruction() { } }
 
     public sealed class WaitForSeconds : YieldInstruction
     {

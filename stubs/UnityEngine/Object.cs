@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         string objectName = "";
         internal bool destroyed;
+        internal Object() { }
 
         public virtual string name { get => objectName; set => objectName = value; }
 

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Physics2D, Collider2D and AndroidJavaObject (UnityEngine), written for this project: there are no colliders and no Android here.
 namespace UnityEngine
 {
-    public class Collider2D : Behaviour { }
+    public class Collider2D : Behaviour { internal Collider2D() { } }
 
     public static class Physics2D
     {
@@ -10,6 +10,7 @@ namespace UnityEngine
 
     public class AndroidJavaObject
     {
+        internal AndroidJavaObject() { }
         public void Call(string methodName, params object[] args) { }
     }
 }

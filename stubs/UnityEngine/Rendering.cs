@@ -12,6 +12,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
+        internal Camera() { }
+
         // The first enabled camera of an active object (there are no tags here).
         public static Camera main => Host.FindLive<Camera>().FirstOrDefault(c => c.enabled);
 
@@ -39,13 +41,15 @@ namespace UnityEngine
     public class Texture : Object
     {
         internal int w, h;
+        internal Texture() { }
         public int width => w;
         public int height => h;
     }
 
     public class Texture2D : Texture
     {
-        internal Color[] pixels = new Color[0]; // row by row from the bottom; none unless made from data
+        readonly Color[] pixels = new Color[0]; // row by row from the bottom; none unless made from data
+        internal Texture2D() { }
 
         public Color GetPixelBilinear(float u, float v)
         {
@@ -73,6 +77,7 @@ namespace UnityEngine
     {
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+        internal Material() { }
 
         public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : default;
         public void SetColor(string name, Color value) => colors[name] = value;
@@ -95,20 +100,21 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 size { get; set; }
+        public Vector3 size { get; }
     }
 
     public class Sprite : Object
     {
-        public Bounds bounds { get; internal set; }
+        public Bounds bounds { get; }
     }
 
     public class SpriteRenderer : Component
     {
+        internal SpriteRenderer() { }
         public Color color { get; set; } = Color.white;
     }
 
-    public class Font : Object { }
+    public class Font : Object { internal Font() { } }
 
     public static class Gizmos
     {
@@ -121,7 +127,8 @@ namespace UnityEngine
     [System.Serializable]
     public class Gradient
     {
-        internal (float time, Color color)[] keys = { (0f, Color.white), (1f, Color.white) };
+        internal Gradient() { }
+        readonly (float time, Color color)[] keys = { (0f, Color.white), (1f, Color.white) };
 
         public Color Evaluate(float time)
         {
@@ -141,15 +148,17 @@ namespace UnityEngine
         public struct MainModule
         {
             internal ParticleSystem system;
-            public float duration { get => system.duration; set => system.duration = value; }
+            public float duration => system.duration;
         }
 
-        float duration = 5;
+        readonly float duration = 5;
+        internal ParticleSystem() { }
         public MainModule main => new MainModule { system = this };
     }
 
     public class CanvasGroup : Behaviour
     {
+        internal CanvasGroup() { }
         public float alpha { get; set; } = 1;
         public bool blocksRaycasts { get; set; } = true;
         public bool interactable { get; set; } = true;

@@ -4,12 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTr;
         internal readonly List<Transform> children = new List<Transform>();
         Vector3 lp = Vector3.zero, ls = Vector3.one;
         Quaternion lr = Quaternion.identity;
+        internal Transform() { }
 
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
@@ -94,6 +95,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         Vector2 size = new Vector2(100, 100);
+        internal RectTransform() { }
 
         public Vector2 anchoredPosition
         {

@@ -6,6 +6,7 @@ namespace UnityEngine.EventSystems
     public class EventSystem : MonoBehaviour
     {
         static readonly List<EventSystem> enabledSystems = new List<EventSystem>();
+        internal EventSystem() { }
 
         /// <summary>The first enabled event system, or null.</summary>
         public static EventSystem current => enabledSystems.Count > 0 ? enabledSystems[0] : null;
@@ -25,8 +26,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        internal readonly EventSystem eventSystem;
-        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
@@ -37,6 +37,6 @@ namespace UnityEngine.EventSystems
 
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
+        public GameObject gameObject { get; }
     }
 }

@@ -8,19 +8,17 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
-    public abstract class UnityEventBase { }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         // Nothing in the project adds listeners to the argument-less event; it has none to call.
         public void Invoke() { }
     }
 
     [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        protected UnityEvent() { }
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
 

@@ -37,7 +37,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; a request can be sent once");
-            operation = new UnityWebRequestAsyncOperation(this);
+            operation = new UnityWebRequestAsyncOperation();
             Task.Run(Send);
             return operation;
         }
@@ -85,14 +85,14 @@ namespace UnityEngine.Networking
     public class UnityWebRequestAsyncOperation : YieldInstruction
     {
         volatile bool done;
-        internal readonly UnityWebRequest request;
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { this.request = request; }
+        internal UnityWebRequestAsyncOperation() { }
         internal bool isDone { get => done; set => done = value; }
     }
 
     public abstract class UploadHandler
     {
         internal byte[] data;
+        internal UploadHandler() { }
         public string contentType { get; set; }
     }
 
@@ -104,6 +104,7 @@ namespace UnityEngine.Networking
     public abstract class DownloadHandler
     {
         volatile byte[] received;
+        internal DownloadHandler() { }
         public byte[] data => received;
         public string text => received == null ? "" : Encoding.UTF8.GetString(received);
         internal void Receive(byte[] bytes) => received = bytes;

@@ -9,18 +9,21 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : MonoBehaviour
     {
+        internal Graphic() { }
         public Color color { get; set; } = Color.white;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Image : Graphic
     {
+        internal Image() { }
         public Sprite sprite { get; set; }
         public Material material { get; set; }
     }
 
     public class Text : Graphic
     {
+        internal Text() { }
         public string text { get; set; } = "";
         public Font font { get; set; }
         public TextAnchor alignment { get; set; }
@@ -28,19 +31,20 @@ namespace UnityEngine.UI
 
     public struct Navigation
     {
-        public enum Mode { None = 0, Automatic = 3, Explicit = 4 }
+        public enum Mode { Automatic = 3, Explicit = 4 }
 
-        public Mode mode { get; set; }
-        public Selectable selectOnUp { get; set; }
-        public Selectable selectOnDown { get; set; }
-        public Selectable selectOnLeft { get; set; }
-        public Selectable selectOnRight { get; set; }
+        public Mode mode { get; internal set; }
+        public Selectable selectOnUp { get; }
+        public Selectable selectOnDown { get; }
+        public Selectable selectOnLeft { get; }
+        public Selectable selectOnRight { get; }
     }
 
     public class Selectable : MonoBehaviour
     {
+        internal Selectable() { }
         public bool interactable { get; set; } = true;
-        public Navigation navigation { get; set; } = new Navigation { mode = Navigation.Mode.Automatic };
+        public Navigation navigation { get; } = new Navigation { mode = Navigation.Mode.Automatic };
 
         // Interactable unless it, or a CanvasGroup on it or above it, says otherwise.
         public bool IsInteractable()
@@ -60,16 +64,18 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
+        internal Button() { }
         // Presses the button; its click listeners are wired in the editor, which doesn't exist here.
         public void OnSubmit(BaseEventData eventData) { }
     }
 
     public class InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string> { }
+        public class OnChangeEvent : UnityEvent<string> { internal OnChangeEvent() { } }
 
         string value = "";
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        internal InputField() { }
+        public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
 
         // Setting a different text tells onValueChanged, as typing does.
         public string text
@@ -90,25 +96,29 @@ namespace UnityEngine.UI
 
     public class AspectRatioFitter : MonoBehaviour
     {
+        internal AspectRatioFitter() { }
         public float aspectRatio { get; set; } = 1;
     }
 
     public class RectOffset
     {
+        internal RectOffset() { }
         public int right { get; set; }
     }
 
     public abstract class LayoutGroup : MonoBehaviour
     {
+        internal LayoutGroup() { }
         public RectOffset padding { get; set; } = new RectOffset();
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        public float spacing { get; set; }
+        internal HorizontalOrVerticalLayoutGroup() { }
+        public float spacing { get; }
     }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { internal HorizontalLayoutGroup() { } }
 
     public static class LayoutRebuilder
     {
@@ -117,6 +127,7 @@ namespace UnityEngine.UI
 
     public class GraphicRaycaster : MonoBehaviour
     {
+        internal GraphicRaycaster() { }
         public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
     }
 }
