@@ -577,7 +577,7 @@ public class SimEvent_StatusUpdateCreated : BaseSimulationEvent
         this.updateTitle = updateState.GetUpdateTitle(false);
         this.updateBody = updateState.GetUpdateBody(false);
         // Counts as automatic whenever the provider's communication level is anything other than
-        // None.
+        // Manual.
         this.automaticallyReceived = updateState.StatusUpdate.Provider.communicationLevelEnum != CommunicationLevel.Manual;
         this.statusUpdateTemplateID = updateState.StatusUpdate.generatedID;
         this.statusUpdateInstanceID = updateState.generatedInstanceID;
