@@ -19,13 +19,16 @@ public class AnalyticsManager : MonoBehaviour
     class EventStack
     {
 
+        [SerializeField]
         List<CustomEvent> stack = new List<CustomEvent>();
+        [SerializeField]
         bool unsaved = false;
 
         /// <summary>
         /// Set after a TooManyRequests result so only one marker event gets queued per run of
         /// rejections; an Ok send clears it.
         /// </summary>
+        [SerializeField]
         bool tooManyRequests = false;
 
         /// <summary>
@@ -125,12 +128,17 @@ public class AnalyticsManager : MonoBehaviour
     class CustomEvent
     {
 
+        [field: SerializeField]
         public string eventName { get; private set; }
 
+        [SerializeField]
         string userid;
+        [SerializeField]
         Gender gender;
+        [SerializeField]
         int birthyear;
 
+        [SerializeField]
         List<CustomParameter> parameters = new List<CustomParameter>();
 
         public CustomEvent(string userid, Gender gender, int birthyear, string eventName)
@@ -200,8 +208,11 @@ public class AnalyticsManager : MonoBehaviour
             Bool = 3
         }
 
+        [SerializeField]
         string name;
+        [SerializeField]
         string value;
+        [SerializeField]
         Type type;
 
         public CustomParameter(string name, string value)

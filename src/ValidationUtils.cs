@@ -366,9 +366,8 @@ public class ValidationUtils
                         {
                             if (!incidentIDs.Contains(update.incidentID))
                             {
-                                // {0} appears twice in this message, and {1} prints the
-                                // providerIDs list object rather than its entries.
-                                writer.WriteLine("ERROR: Status update {0}-{1} lists an invalid 'incidentID' {0}. Make sure an incident exists with that ID.", update.incidentID, update.providerIDs);
+                                // {0} appears twice in this message.
+                                writer.WriteLine("ERROR: Status update {0}-{1} lists an invalid 'incidentID' {0}. Make sure an incident exists with that ID.", update.incidentID, string.Join(", ", update.providerIDs));
                                 valid = false;
                                 thisScenarioValid = false;
                             }

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Analytics;
 using Xunit;
@@ -59,5 +60,26 @@ public class AnalyticsTests : ScratchDirectory
 		Send("fifth");
 		Assert.Equal(new[] { "fourth", "analyticsTooManyRequests", "fifth" },
 			Analytics.sentEvents.GetRange(200, 3).ConvertAll(e => e.name));
+	}
+
+	[Fact]
+	public void RejectedEventsAreSentAfterARestart()
+	{
+		for (int i = 0; i < 100; i++)
+			Send("fill");
+		AnalyticsManager.SetUser("player", true, 1980);
+		AnalyticsManager.NewEvent("rejected");
+		AnalyticsManager.AddParameter("week", 2);
+		AnalyticsManager.SendEvent();
+		Host.Frame(0f);
+
+		// A new launch: the engine and the manager's statics start afresh, OPrefs stays.
+		Host.Reset();
+		typeof(AnalyticsManager).GetField("eventStack", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
+
+		Assert.Equal(new[] { "rejected", "analyticsTooManyRequests" }, Analytics.sentEvents.ConvertAll(e => e.name));
+		Assert.Equal(2, Analytics.sentEvents[0].data["week"]);
+		Assert.Equal(Gender.Male, Analytics.userGender);
 	}
 }

@@ -151,6 +151,11 @@ public class ScenarioImportTests
         Assert.Equal("Second", ScenarioImporter.Get().loadedScenario.general.name);
         Assert.Equal(2, simulation.State.GetOrderStates().Count);
         Assert.Equal(3, ScenarioImporter.scenarios.Count);
+
+        // The reloaded scene's report carries the collection's version.
+        simulation.EndRound();
+        string report = Assert.Single(Directory.GetFiles("Output", "*_Test_scenario2.json", SearchOption.AllDirectories));
+        Assert.Contains("\"versionName\": \"Test\"", File.ReadAllText(report));
     }
 
     [Fact]

@@ -55,6 +55,7 @@ public sealed class TestScene : ScratchDirectory
     public static void ForgetCollection()
     {
         typeof(ScenarioImporter).GetField("collectionFirstTimeLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        typeof(ScenarioImporter).GetField("collectionVersionName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "");
         typeof(ScenarioImporter).GetProperty("scenarioID").SetValue(null, 0);
         ScenarioImporter.scenarios.Clear();
     }

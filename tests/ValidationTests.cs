@@ -63,6 +63,13 @@ public class ValidationTests
         Assert.Contains("SUCCESS: Provider Test LSP loaded without problems", report);
     }
 
+    [Fact]
+    public void StatusUpdateOfAnUnknownIncidentIsReportedWithItsProviders()
+    {
+        Assert.False(Validate(TutorialJson.Replace("\"incidentID\": \"BRIDGE_INCIDENT\"", "\"incidentID\": \"NO_INCIDENT\""), out string report));
+        Assert.Contains("ERROR: Status update NO_INCIDENT-DIR lists an invalid 'incidentID' NO_INCIDENT.", report);
+    }
+
     [Theory]
     [InlineData("PortToDestiDirect", 0, "PortToDesti", "ERROR: LSP Test LSP travels directly from port to desti")]
     [InlineData("PortToSouth", 0, "PortToSouth", "ERROR: LSP Test LSP doesn't deliver last mile, only PortToSouth.")]
