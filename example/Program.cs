@@ -6,9 +6,9 @@ using System.Threading;
 using UnityEngine;
 
 /// <summary>
-/// The start: does Unity's part for the office scene (scene 1), built in code, drives frames in
-/// real time, and hands each typed line to the game's console commands. End of input, or
-/// Application.Quit, ends it.
+/// The start: does Unity's part, in code, for the menu scene (scene 0) and, once the licence lets
+/// a scenario load, the office scene (scene 1); drives frames in real time, and hands each typed
+/// line to the game's console commands. End of input, or Application.Quit, ends it.
 /// </summary>
 public static class Program
 {
@@ -20,7 +20,9 @@ public static class Program
     public static void Run(TextReader input)
     {
         Host.onLoadScene = index => { if (index == 1) BuildOfficeScene(); };
-        BuildOfficeScene();
+        BuildMenuScene();
+        // As the scenario picker does: the licence decides whether the office scene is loaded.
+        ScenarioImporter.LoadScenario(0);
 
         var lines = new BlockingCollection<string>();
         var reader = new Thread(() => { string line; while ((line = input.ReadLine()) != null) lines.Add(line); lines.CompleteAdding(); });
@@ -43,6 +45,16 @@ public static class Program
     }
 
     /// <summary>
+    /// The part of the menu scene that the licence and the choice of a scenario need, without its
+    /// screens: the importer reads the collection, and the licence manager lives across scene loads.
+    /// </summary>
+    public static void BuildMenuScene()
+    {
+        new GameObject("ScenarioImporter").AddComponent<ScenarioImporter>();
+        new GameObject("LicenceManager").AddComponent<LicenceManager>();
+    }
+
+    /// <summary>
     /// One object per manager that the simulation needs, in an order in which each finds the ones
     /// it looks up when it wakes.
     /// </summary>
@@ -56,7 +68,6 @@ public static class Program
         new GameObject("LoggedEvents").AddComponent<LoggedEvents>();
         new GameObject("GameEventLogger").AddComponent<GameEventLogger>();
         new GameObject("ScenarioImporter").AddComponent<ScenarioImporter>();
-        new GameObject("LicenceManager").AddComponent<LicenceManager>();
         new GameObject("CheatManager").AddComponent<CheatManager>();
         new GameObject("GameConsoleCommands").AddComponent<GameConsoleCommands>();
     }

@@ -21,8 +21,8 @@ public class LicenceApiCommunicator
 	private static readonly int API_TIMEOUT = 30;
 
 	// Signature public key
-	private static readonly BigInteger SIGNATURE_PUBLIC_KEY_X = new BigInteger(1, Convert.FromBase64String("seDuLYBLEQqR3f8FTdqf/rAfJt6Gv5O/IPlciEq0t4o="));
-	private static readonly BigInteger SIGNATURE_PUBLIC_KEY_Y = new BigInteger(1, Convert.FromBase64String("YS9xOUvf3Pcfk0068BTeAtJJ/if5BgSpDgBx/qsvZ/o="));
+	public static readonly BigInteger SIGNATURE_PUBLIC_KEY_X = new BigInteger(1, Convert.FromBase64String("seDuLYBLEQqR3f8FTdqf/rAfJt6Gv5O/IPlciEq0t4o="));
+	public static readonly BigInteger SIGNATURE_PUBLIC_KEY_Y = new BigInteger(1, Convert.FromBase64String("YS9xOUvf3Pcfk0068BTeAtJJ/if5BgSpDgBx/qsvZ/o="));
 	private static readonly String SIGNATURE_HEADER = "X-Signature";
 
     [Serializable]
@@ -58,8 +58,13 @@ public class LicenceApiCommunicator
     }
 
 
-	public IEnumerator ValidateLicence(LicenceValidationRequest validationRequest, Action<LicenceValidationResponse> responseHandler, Action<Exception> errorHandler) {
-        yield return SendRequest(validationRequest, "licence/validate", responseHandler, errorHandler, 0);
+	/**
+	 * The response handler gets the raw body and its X-Signature header with the parsed answer, so that the answer can be verified again later
+	 */
+	public IEnumerator ValidateLicence(LicenceValidationRequest validationRequest, Action<LicenceValidationResponse, string, string> responseHandler, Action<Exception> errorHandler) {
+        string body = null, signature = null;
+        yield return SendRequest<LicenceValidationRequest, LicenceValidationResponse>(validationRequest, "licence/validate", response => responseHandler(response, body, signature), errorHandler, 0,
+            (receivedBody, receivedSignature) => { body = receivedBody; signature = receivedSignature; });
 	}
 
     /**
@@ -92,7 +97,8 @@ public class LicenceApiCommunicator
 
 		Action<R> responseHandler,
 		Action<Exception> errorHandler,
-        APIRequestProcessingFlags flags = 0
+        APIRequestProcessingFlags flags = 0,
+        Action<string, string> rawResponseHandler = null
 	) where T : new() where R : new()
 	{
 		string requestBodyJSON = JsonUtility.ToJson(requestBody);
@@ -129,6 +135,8 @@ public class LicenceApiCommunicator
                         throw new LicenceApiCommmunicatorException("signature.invalid", "The signature could not be verified");
                     }
                 }
+
+                rawResponseHandler?.Invoke(responseBodyString, licenceAPIRequest.GetResponseHeader(SIGNATURE_HEADER));
 
                 // An empty body, as with 204, still calls the handler with a new R, so callers
                 // always get a non-null object on success.
@@ -235,7 +243,7 @@ public class LicenceApiCommunicator
 		return VerifySignature(message, messageSignature, SIGNATURE_PUBLIC_KEY_X, SIGNATURE_PUBLIC_KEY_Y);
 	}
 
-	private static bool VerifySignature(byte[] message, byte[] signature, BigInteger publicKeyX, BigInteger publicKeyY) {
+	public static bool VerifySignature(byte[] message, byte[] signature, BigInteger publicKeyX, BigInteger publicKeyY) {
 		// The key is a raw point on secp256k1 given as big-endian X and Y. The signature must be
 		// in the DER form that BouncyCastle's SHA-256withECDSA signer expects.
 		var curveParams = ECNamedCurveTable.GetByName("secp256k1");

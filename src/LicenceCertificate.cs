@@ -6,8 +6,9 @@ using UnityEngine;
 
 /// <summary>
 /// The licence as this device keeps it: the name and hashed key the player entered and what the
-/// server answered last. Times are kept as ticks (UTC), since JsonUtility does not save DateTime.
-/// The flags are not saved; CheckLicence works them out from what was saved and the clock.
+/// server answered last, with the server's signature. Times are kept as ticks (UTC), since
+/// JsonUtility does not save DateTime. The flags are not saved; CheckLicence works them out from
+/// the signed answer, what was saved and the clock.
 /// </summary>
 [Serializable]
 public class LicenceCertificate
@@ -22,17 +23,20 @@ public class LicenceCertificate
 
     [SerializeField]
     private string deviceId;
-    [SerializeField]
-    private string licenceStatus;
-    [SerializeField]
-    private long activationTime;
-    [SerializeField]
-    private long validUntilTime;
     /// <summary>
-    /// Seconds of play allowed without reaching the server; -1 is forever.
+    /// The status of the server's last answer; an error answer makes it invalid.
     /// </summary>
     [SerializeField]
-    private long offlineSeconds;
+    private string licenceStatus;
+    /// <summary>
+    /// The last valid answer as the server sent and signed it (X-Signature, base64). Status,
+    /// valid-until and offline seconds are read from it, so an edit of the saved file grants
+    /// nothing.
+    /// </summary>
+    [SerializeField]
+    private string validation;
+    [SerializeField]
+    private string validationSignature;
     /// <summary>
     /// The local clock when the server last answered, and the latest local clock seen since.
     /// </summary>
@@ -53,7 +57,9 @@ public class LicenceCertificate
     /// </summary>
     [NonSerialized] public float offlineRemaining;
 
-    public DateTime validUntil { get => new DateTime(validUntilTime, DateTimeKind.Utc); }
+    [NonSerialized] private LicenceApiCommunicator.LicenceValidationResponse signed;
+
+    public DateTime validUntil { get => new DateTime(signed != null ? ParseTime(signed.validUntil) : 0, DateTimeKind.Utc); }
 
     public void Reset()
     {
@@ -63,9 +69,8 @@ public class LicenceCertificate
         hashedLicenceKey = "";
         deviceId = "";
         licenceStatus = "";
-        activationTime = 0;
-        validUntilTime = 0;
-        offlineSeconds = 0;
+        validation = "";
+        validationSignature = "";
         lastOnlineTime = 0;
         lastSeenTime = 0;
         CheckLicence();
@@ -81,10 +86,11 @@ public class LicenceCertificate
     }
 
     /// <summary>
-    /// Takes a signed answer of the server. Every status is kept, so a licence the server no longer
-    /// finds valid stops granting access; only a valid one updates the rest.
+    /// Takes an answer of the server, with its raw body and signature. Every status is kept, so a
+    /// licence the server no longer finds valid stops granting access; only a valid one updates the
+    /// rest.
     /// </summary>
-    public void SetValidation(LicenceApiCommunicator.LicenceValidationResponse response)
+    public void SetValidation(LicenceApiCommunicator.LicenceValidationResponse response, string body, string signature)
     {
         licenceStatus = response.licenceStatus;
         if (licenceStatus != LicenceApiCommunicator.LicenceValidationStatus.VALID.ToString()) return;
@@ -92,9 +98,8 @@ public class LicenceCertificate
         wasActivated = true;
         deviceId = SystemInfo.deviceUniqueIdentifier;
         licensedTo = response.owner;
-        activationTime = ParseTime(response.activationTime);
-        validUntilTime = ParseTime(response.validUntil);
-        offlineSeconds = response.offlineSeconds;
+        validation = body;
+        validationSignature = signature;
         lastOnlineTime = DateTime.UtcNow.Ticks;
         lastSeenTime = lastOnlineTime;
     }
@@ -104,12 +109,38 @@ public class LicenceCertificate
         return DateTimeOffset.Parse(isoTime, CultureInfo.InvariantCulture).UtcTicks;
     }
 
+    /// <summary>
+    /// The kept answer, if its signature verifies against the server's public key.
+    /// </summary>
+    LicenceApiCommunicator.LicenceValidationResponse ReadSignedValidation()
+    {
+        try
+        {
+            if (LicenceApiCommunicator.VerifySignature(Encoding.UTF8.GetBytes(validation), Convert.FromBase64String(validationSignature),
+                LicenceApiCommunicator.SIGNATURE_PUBLIC_KEY_X, LicenceApiCommunicator.SIGNATURE_PUBLIC_KEY_Y))
+            {
+                return JsonUtility.FromJson<LicenceApiCommunicator.LicenceValidationResponse>(validation);
+            }
+        }
+        catch (Exception)
+        {
+            // Missing, not base64, or not a signature at all.
+        }
+        return null;
+    }
+
     public void CheckLicence()
     {
         long now = DateTime.UtcNow.Ticks;
+        signed = ReadSignedValidation();
+        string signedStatus = signed != null ? signed.licenceStatus : "";
+        long validUntilTime = validUntil.Ticks;
+        // Seconds of play allowed without reaching the server; -1 is forever.
+        long offlineSeconds = signed != null ? signed.offlineSeconds : 0;
 
-        // A saved certificate whose parts don't fit together was changed outside the game.
-        isTampered = wasActivated && (hashedLicenceKey.IsNullOrEmpty() || deviceId.IsNullOrEmpty() || activationTime > validUntilTime || lastSeenTime < lastOnlineTime);
+        // A saved certificate that the server did not sign, or whose parts don't fit together, was
+        // changed outside the game.
+        isTampered = wasActivated && (signed == null || hashedLicenceKey.IsNullOrEmpty() || deviceId.IsNullOrEmpty() || lastSeenTime < lastOnlineTime);
         isSameDevice = deviceId == SystemInfo.deviceUniqueIdentifier;
         // A clock set back before the last time seen could otherwise win back offline time.
         isTimeValid = now >= lastSeenTime;
@@ -126,7 +157,8 @@ public class LicenceCertificate
         }
         isConnectionRequired = offlineRemaining == 0;
 
-        isOnlineAccessGranted = wasActivated && licenceStatus == LicenceApiCommunicator.LicenceValidationStatus.VALID.ToString()
+        string valid = LicenceApiCommunicator.LicenceValidationStatus.VALID.ToString();
+        isOnlineAccessGranted = wasActivated && licenceStatus == valid && signedStatus == valid
             && !isTampered && isSameDevice && isTimeValid && !isExpired;
         isOfflineAccessGranted = isOnlineAccessGranted && !isConnectionRequired;
     }

@@ -72,8 +72,12 @@ public class LicenceManager : SingletonBehaviour<LicenceManager>
         }
     }
 
+    /// <summary>
+    /// The manager lives across scene loads, so a check made at the menu holds in the office.
+    /// </summary>
     protected override void OnInitialize()
     {
+        DontDestroyOnLoad(gameObject);
         licence = OPrefs.HasKey(LICENCE_KEY) ? JsonUtility.FromJson<LicenceCertificate>(OPrefs.GetString(LICENCE_KEY)) : new LicenceCertificate();
         licence.CheckLicence();
     }
@@ -141,12 +145,12 @@ public class LicenceManager : SingletonBehaviour<LicenceManager>
         StartCoroutine(request);
     }
 
-    void OnLicenceValidated(LicenceApiCommunicator.LicenceValidationResponse response)
+    void OnLicenceValidated(LicenceApiCommunicator.LicenceValidationResponse response, string body, string signature)
     {
         var status = (LicenceApiCommunicator.LicenceValidationStatus)Enum.Parse(typeof(LicenceApiCommunicator.LicenceValidationStatus), response.licenceStatus);
 
         isOnline = true;
-        licence.SetValidation(response);
+        licence.SetValidation(response, body, signature);
         SaveLicence();
 
         switch (status)
@@ -179,7 +183,10 @@ public class LicenceManager : SingletonBehaviour<LicenceManager>
         var error = e as LicenceApiCommmunicatorException;
         if (error == null || error.Code != NO_ANSWER_ERROR_CODE)
         {
+            // The server answered with an error: whatever was granted before is taken away.
             isOnline = true;
+            licence.SetValidation(new LicenceApiCommunicator.LicenceValidationResponse { licenceStatus = LicenceApiCommunicator.LicenceValidationStatus.INVALID.ToString() }, null, null);
+            SaveLicence();
             Finish(LicenceActivationResponse.InvalidKey);
             return;
         }

@@ -35,7 +35,7 @@ public class ConsoleTests : IDisposable
     }
 
     [Fact]
-    public void CommandsDriveTheClockAndSignContracts()
+    public void CommandsDriveTheClockSignContractsAndPlayTheRound()
     {
         GameClock clock = scene.simulation.Clock;
         GameState state = scene.simulation.State;
@@ -63,6 +63,15 @@ public class ConsoleTests : IDisposable
         Assert.True(contract.IsOptionChecked(ContractOption.IncludingLastMile));
         Assert.False(contract.IsOptionChecked(ContractOption.TruckingInCaseOfHindrance));
         Assert.Equal(contract.ToString(), Type("contracts"));
+
+        // Typed days play the round to its end; the next scenario waits behind the licence.
+        while (scene.stats == null)
+            Type("day");
+        Assert.Contains("GameEventLogger.LogRoundEnded", logged);
+        Assert.StartsWith("Cost: " + scene.simulation.Scoring.Cost + ",", Type("score"));
+        Assert.NotEqual(0, scene.simulation.Scoring.Cost);
+        Assert.Equal("scenario next\nTried loading new scenario with ID 2, but failed because licence was invalid.\nAccess denied: no valid licence.\n"
+            + "Could not load next scenario. The current scenario is the last?", Type("scenario next"));
     }
 
     [Fact]

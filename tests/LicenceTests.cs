@@ -1,8 +1,14 @@
 using System;
+using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-public class LicenceTests : IDisposable
+/// <summary>
+/// The licence check, begun with a certificate that a user wrote into PlayerPrefs by hand: valid
+/// for years, on this device, offline forever, with a made-up signature.
+/// </summary>
+public class LicenceTests : ScratchDirectory
 {
     // The communicator reads LICENCE_API_URL once per run: TestRun points it at this machine.
     static readonly int port = new Uri(Environment.GetEnvironmentVariable("LICENCE_API_URL")).Port;
@@ -23,22 +29,23 @@ public class LicenceTests : IDisposable
 
     public LicenceTests()
     {
-        Host.Reset();
+        string body = "{\"licenceStatus\":\"VALID\",\"validUntil\":\"2099-01-01T00:00:00Z\",\"offlineSeconds\":-1}";
+        OPrefs.SetString("licence_certificate", "{\"wasActivated\":true,\"deviceName\":\"test device\",\"hashedLicenceKey\":\"00ff\",\"deviceId\":\""
+            + SystemInfo.deviceUniqueIdentifier + "\",\"licenceStatus\":\"VALID\",\"validUntilTime\":" + DateTime.MaxValue.Ticks
+            + ",\"offlineSeconds\":-1,\"validation\":" + JsonConvert.ToString(body) + ",\"validationSignature\":\"MEQCIAECAwQ=\"}");
         manager = new GameObject("LicenceManager").AddComponent<LicenceManager>();
         LicenceManager.AddListener(listener);
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         LicenceManager.RemoveListener(listener);
-        Host.Reset();
+        base.Dispose();
     }
 
     void CheckWithServer()
     {
-        var licence = new LicenceCertificate();
-        licence.SetNameKeyPair("test device", "some key");
-        manager.CheckLicenceWithServer(licence);
+        manager.CheckLicenceWithServer(null);
         var deadline = DateTime.UtcNow.AddSeconds(30);
         while (manager.IsConnecting() && DateTime.UtcNow < deadline)
         {
@@ -47,7 +54,7 @@ public class LicenceTests : IDisposable
     }
 
     [Fact]
-    public void RefusalOfTheServerIsAnInvalidKeyAndLoadsNoScenario()
+    public void RefusalOfTheServerIsAnInvalidKeyThatIsSavedAndLoadsNoScenario()
     {
         using (LicenceServer.Start(port))
         {
@@ -58,6 +65,12 @@ public class LicenceTests : IDisposable
         Assert.False(listener.connectionFailed);
         Assert.True(manager.IsOnline());
         Assert.False(ScenarioImporter.LoadScenario(0));
+        Assert.Contains("\"licenceStatus\":\"INVALID\"", OPrefs.GetString("licence_certificate"));
+
+        // The manager of the menu, with what it learned, lives on in the office scene.
+        SceneManager.LoadScene(1);
+        Assert.Same(manager, LicenceManager.Get());
+        Assert.True(manager.IsOnline());
     }
 
     [Fact]
@@ -69,6 +82,7 @@ public class LicenceTests : IDisposable
         Assert.Equal(LicenceActivationResponse.ConnectionFailed, listener.response);
         Assert.True(listener.connectionFailed);
         Assert.False(LicenceManager.IsAccessGranted());
+        Assert.True(manager.licence.isTampered);
     }
 
     [Fact]
