@@ -119,16 +119,19 @@ public class ContractTests
         TestScene.Sign(order, desk.Provider("Direct Road Cargo"), Weekday.Tuesday);
         ContractState contract = order.GetContracts().Single();
         ContractInquiryUI inquiry = desk.phone.contractUI;
-        inquiry.Setup(contract);
 
+        desk.phone.OpenContractInquiry(contract);
         inquiry.CallToPause();
+        Host.Frame(0.5f);
+        Host.Frame(0.5f);
+        Assert.Equal(PhoneUI.Screen.Call, desk.phone.currentScreen);
         desk.Talk();
         Assert.Equal(ContractStatus.Paused, contract.Status);
         desk.PlayUntil(new Date(1, Weekday.Wednesday));
         Shipment first = desk.Shipments(order).Single();
         Assert.Equal((Location.Port, Location.None), (first.Location, first.NextLocation));
 
-        inquiry.Setup(contract);
+        desk.phone.OpenContractInquiry(contract);
         Assert.Equal(Localization.GetText(LocalizationTag.PHONE_CALL_FOR_UNPAUSE).ToLower(), inquiry.callToPauseField.text);
         inquiry.CallToPause();
         desk.Talk();
@@ -137,6 +140,7 @@ public class ContractTests
         // The week 1 shipment waited for the contract and left with week 2's.
         Assert.All(desk.Shipments(order), shipment => Assert.Equal((Location.Desti, contract), (shipment.NextLocation, shipment.Contract)));
 
+        desk.phone.OpenContractInquiry(contract);
         inquiry.CallToCancel();
         desk.Talk();
         Assert.Equal(ContractStatus.Stopped, contract.Status);
@@ -155,7 +159,7 @@ public class ContractTests
         OrderState order = desk.Order(ProductType.HighPriority);
         TestScene.Sign(order, desk.Provider("Direct Road Cargo"), Weekday.Tuesday);
         ContractState old = order.GetContracts().Single();
-        desk.phone.contractUI.Setup(old);
+        desk.phone.OpenContractInquiry(old);
 
         desk.phone.contractUI.CallToAdjust();
         desk.Talk();
@@ -180,7 +184,7 @@ public class ContractTests
         adjusted.PauseContract();
         TestScene.Sign(order, desk.Provider("North Line Trucking"), Weekday.Monday);
         TestScene.Sign(order, desk.Provider("North Desti Express"), Weekday.Tuesday);
-        desk.phone.contractUI.Setup(adjusted);
+        desk.phone.OpenContractInquiry(adjusted);
         desk.phone.contractUI.CallToPause();
         desk.Talk();
         Assert.Equal(ContractStatus.Paused, adjusted.Status);
@@ -237,8 +241,14 @@ public class ContractTests
             assets.SetActive(false);
             phone = Build<PhoneUI>(root.transform);
             call = phone.callUI;
+            // The phone's screen transition switches the screen at its end, either way.
+            EventsPopper screen = phone.gameObject.AddComponent<EventsPopper>();
+            screen.transitionLabel = "screen";
+            screen.fwEventEnd.AddListener(phone.SwitchScreen);
+            screen.rvEventEnd.AddListener(phone.SwitchScreen);
             signing = Build<SigningUI>(root.transform);
             Build<WatchesUI>(root.transform);
+            new GameObject("PlayFieldUI").AddComponent<PlayFieldUI>();
             Build<TutorialManager>(root.transform);
             Build<Localization>(root.transform);
             Build<IconManager>(root.transform).providerLogos.AddRange(new Sprite[Enum.GetValues(typeof(ProviderIcon)).Length]);
@@ -247,6 +257,8 @@ public class ContractTests
             paper.pickupDays = Checkboxes(paper, 7, "pickup");
             paper.deliveryDays = Checkboxes(paper, 6, "delivery");
             paper.options = Checkboxes(paper, 4, "");
+            // The scene's SingletonManager lists its singletons, so that hidden screens are found.
+            Build<SingletonManager>(root.transform).singletons.AddRange(singletons.Cast<InternalSingletonBaseMethodsBehaviour>());
             root.SetActive(true);
             // The clock's Start announces week 0.
             Host.Frame(0f);

@@ -26,12 +26,16 @@ public class LogTests : ScratchDirectory
 	}
 
 	[Fact]
-	public void PanelOpensLockedAndTheRightCodeUnlocksIt()
+	public void HoldingTheButtonOpensThePanelLockedAndTheRightCodeUnlocksIt()
 	{
 		Log log = BuildPanel();
-		Assert.False(log.container.activeSelf);
+		LogButton button = new GameObject("LogButton").AddComponent<LogButton>();
+		button.onActivate.AddListener(log.Open);
 
-		log.Open();
+		button.ButtonDown();
+		Host.Frame(2f);
+		Assert.False(log.container.activeSelf);
+		Host.Frame(2f);
 		Assert.True(log.container.activeSelf);
 		Assert.True(log.unlocker.activeSelf);
 		Assert.False(log.buttons.activeSelf);

@@ -1,33 +1,43 @@
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 public class SettingsTests : ScratchDirectory
 {
 	SettingsManager settings;
 	SettingButton musicButton;
+	SettingButton sfxButton;
 	SFXManager sfx;
 
-	static UnityEventBool Listeners(SettingsManager.Setting setting)
+	static FieldInfo SettingField(string name)
 	{
-		return (UnityEventBool)typeof(SettingsManager.Setting).GetField("onSetState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(setting);
+		return typeof(SettingsManager.Setting).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+	}
+
+	static void Listen(SettingsManager.Setting setting, UnityAction<bool> listener)
+	{
+		((UnityEventBool)SettingField("onSetState").GetValue(setting)).AddListener(listener);
 	}
 
 	/// <summary>
-	/// Wired as the scene's inspector does, before the manager wakes: the music button shows the
-	/// music setting's state; the sound effects setting switches the SFXManager. (The button's
-	/// doToggleSetting, an argument-less UnityEvent, calls ToggleMusic in the scene; the stand-in's
-	/// UnityEvent takes no listeners, so the test calls it.)
+	/// Wired as the scene's inspector does, before the manager wakes: music starts on; each button
+	/// toggles its setting, and the music button shows the music setting's state; the sound effects
+	/// setting switches the SFXManager.
 	/// </summary>
 	void BuildScene()
 	{
 		GameObject settingsObject = new GameObject("SettingsManager");
 		settingsObject.SetActive(false);
 		settings = settingsObject.AddComponent<SettingsManager>();
+		SettingField("startValueBuild").SetValue(settings.music, true);
 		musicButton = new GameObject("MusicButton").AddComponent<SettingButton>();
-		Listeners(settings.music).AddListener(musicButton.SetState);
+		musicButton.doToggleSetting.AddListener(settings.ToggleMusic);
+		Listen(settings.music, musicButton.SetState);
+		sfxButton = new GameObject("SFXButton").AddComponent<SettingButton>();
+		sfxButton.doToggleSetting.AddListener(settings.ToggleSFX);
 		sfx = new GameObject("SFXManager").AddComponent<SFXManager>();
-		Listeners(settings.sfx).AddListener(sfx.SetSFXEnabled);
+		Listen(settings.sfx, sfx.SetSFXEnabled);
 		settingsObject.SetActive(true);
 	}
 
@@ -35,18 +45,18 @@ public class SettingsTests : ScratchDirectory
 	public void ToggledSettingsAreToldAndKeptAcrossARestart()
 	{
 		BuildScene();
-		Assert.False(musicButton.state);
+		Assert.True(musicButton.state);
 		Assert.False(sfx.sfxEnabled);
 
-		settings.ToggleMusic();
-		settings.ToggleSFX();
-		Assert.True(musicButton.state);
+		musicButton.Toggle();
+		sfxButton.Toggle();
+		Assert.False(musicButton.state);
 		Assert.True(sfx.sfxEnabled);
 
 		Host.Reset();
 		BuildScene();
-		Assert.True(settings.music.enabled);
-		Assert.True(musicButton.state);
+		Assert.False(settings.music.enabled);
+		Assert.False(musicButton.state);
 		Assert.True(sfx.sfxEnabled);
 		Assert.False(settings.highQuality.enabled);
 	}

@@ -5,13 +5,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
+    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public class UnityEvent
     {
-        // Nothing in the project adds listeners to the argument-less event; it has none to call.
-        public void Invoke() { }
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => listeners.Add(call);
+
+        public void Invoke()
+        {
+            foreach (var call in listeners.ToArray()) call();
+        }
     }
 
     [Serializable]
