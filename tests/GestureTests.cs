@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class GestureTests : IDisposable
@@ -19,7 +20,7 @@ public class GestureTests : IDisposable
 
 	class Listener : MonoBehaviour, IGestureListener, IInputListener
 	{
-		public List<GestureType> finished = new List<GestureType>();
+		public List<InteractionHotspot> tapped = new List<InteractionHotspot>();
 		public List<float> scrolled = new List<float>();
 
 		public void OnGestureResult(InteractionHotspot hotspot, GestureResult activeResult) { }
@@ -27,7 +28,7 @@ public class GestureTests : IDisposable
 		public void OnGestureCanceled(InteractionHotspot hotspot, GestureResult canceledResult) { }
 		public void OnGestureFinished(InteractionHotspot hotspot, GestureResult finishedResult)
 		{
-			finished.Add(finishedResult.type);
+			tapped.Add(hotspot);
 		}
 
 		public void OnInputStart(InteractionHotspot hotspot, InputResult result) { }
@@ -39,7 +40,7 @@ public class GestureTests : IDisposable
 	}
 
 	[Fact]
-	public void MouseClickAndWheelReachTheScreenHotspot()
+	public void MouseClickReachesTheHotspotOnTheUIUnderItAndTheWheelTheScreenHotspot()
 	{
 		new GameObject("EventSystem").AddComponent<EventSystem>();
 		new GameObject("Main Camera").AddComponent<Camera>();
@@ -52,15 +53,27 @@ public class GestureTests : IDisposable
 		new GameObject("InputDetector").AddComponent<InputDetector>().screenHotspot = detector.screenHotspot;
 		Listener listener = new GameObject("listener").AddComponent<Listener>();
 		detector.screenHotspot.SetListener(listener.gameObject);
+		// A button on the canvas around (100, 100) that takes taps.
+		GameObject button = new GameObject("button");
+		button.transform.SetParent(new GameObject("Canvas").AddComponent<GraphicRaycaster>().transform);
+		button.AddComponent<Image>().rectTransform.anchoredPosition = new Vector2(100f, 100f);
+		InteractionHotspot buttonHotspot = button.AddComponent<InteractionHotspot>();
+		buttonHotspot.gestures.Add(new GestureHotspotEvent { type = GestureType.TAP, onFinished = new UnityEvent() });
+		buttonHotspot.SetListener(listener.gameObject);
 
 		Input.mousePosition = new Vector3(100f, 100f, 0f);
+		Input.SetMouseButton(0, true);
+		Host.Frame(0.1f);
+		Input.SetMouseButton(0, false);
+		Host.Frame(0.1f);
+		Input.mousePosition = new Vector3(300f, 100f, 0f);
 		Input.SetMouseButton(0, true);
 		Host.Frame(0.1f);
 		Input.SetMouseButton(0, false);
 		Input.SetAxis("Mouse ScrollWheel", 0.2f);
 		Host.Frame(0.1f);
 
-		Assert.Equal(new List<GestureType> { GestureType.TAP }, listener.finished);
+		Assert.Equal(new List<InteractionHotspot> { buttonHotspot, detector.screenHotspot }, listener.tapped);
 		Assert.Equal(new List<float> { 0.2f }, listener.scrolled);
 	}
 

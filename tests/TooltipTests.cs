@@ -8,7 +8,9 @@ using Xunit;
 public class TooltipTests : IDisposable
 {
 	readonly TooltipManager tooltips;
+	readonly GraphicRaycaster canvas;
 	readonly SimpleTooltipArea plant;
+	readonly Button water;
 
 	public TooltipTests()
 	{
@@ -27,8 +29,27 @@ public class TooltipTests : IDisposable
 
 		tooltips = new GameObject("TooltipManager").AddComponent<TooltipManager>();
 		tooltips.tooltipBalloonPrefab = balloon;
-		plant = new GameObject("plant").AddComponent<SimpleTooltipArea>();
+
+		// The canvas: a plant with a tooltip around (200, 200), and a button drawn over it.
+		canvas = new GameObject("Canvas").AddComponent<GraphicRaycaster>();
+		plant = AddImage<SimpleTooltipArea>("plant", canvas.transform, new Vector2(200f, 200f));
 		plant.tooltip = "I think it's alive!";
+		water = AddImage<Button>("water", plant.transform, Vector2.zero);
+	}
+
+	static T AddImage<T>(string name, Transform parent, Vector2 position) where T : Component
+	{
+		GameObject gameObject = new GameObject(name);
+		gameObject.transform.SetParent(parent);
+		gameObject.AddComponent<Image>().rectTransform.anchoredPosition = position;
+		return gameObject.AddComponent<T>();
+	}
+
+	CursorManager NewCursor()
+	{
+		CursorManager cursor = new GameObject("CursorManager").AddComponent<CursorManager>();
+		cursor.Raycaster = canvas;
+		return cursor;
 	}
 
 	public void Dispose()
@@ -36,29 +57,33 @@ public class TooltipTests : IDisposable
 		Host.Reset();
 	}
 
-	void Hover(BaseTooltipArea area, float seconds)
+	static void Hover(float x, float y, float seconds)
 	{
+		Input.mousePosition = new Vector3(x, y, 0f);
 		for (float t = 0; t < seconds; t += 0.1f)
-		{
-			tooltips.SetMouseHovering(area);
 			Host.Frame(0.1f);
-		}
 	}
 
 	[Fact]
-	public void BalloonOpensAfterHoveringAndClosesAfterLeaving()
+	public void ButtonWithATooltipShowsActionAndInfoAndTheBalloonOpensAfterHoveringAndClosesAfterLeaving()
 	{
-		Hover(plant, 1.5f);
+		CursorManager cursor = NewCursor();
+		Hover(200f, 200f, 1.5f);
+		Assert.Same(water.gameObject, cursor.currentObject);
+		Assert.True(cursor.isAction);
+		Assert.True(cursor.isInfo);
 		Assert.Null(tooltips.activeBalloon);
 
-		Hover(plant, 1f);
+		Hover(210f, 190f, 1f);
 		TooltipBalloon balloon = tooltips.activeBalloon;
 		Assert.Same(plant, tooltips.activeArea);
 		Assert.Equal("I think it's alive!", balloon.tooltipField.text);
 
-		Hover(null, 1.5f);
+		Hover(400f, 200f, 1.5f);
+		Assert.False(cursor.isAction);
+		Assert.False(cursor.isInfo);
 		Assert.Same(balloon, tooltips.activeBalloon);
-		Hover(null, 1f);
+		Hover(400f, 200f, 1f);
 		Assert.Null(tooltips.activeBalloon);
 		Assert.Null(tooltips.activeArea);
 	}
@@ -75,11 +100,7 @@ public class TooltipTests : IDisposable
 	[Fact]
 	public void CursorLoadsUntilStartAndNothingUnderThePointerClearsItsState()
 	{
-		GameObject cursorObject = new GameObject("CursorManager");
-		cursorObject.SetActive(false);
-		CursorManager cursor = cursorObject.AddComponent<CursorManager>();
-		cursor.Raycaster = cursorObject.AddComponent<GraphicRaycaster>();
-		cursorObject.SetActive(true);
+		CursorManager cursor = NewCursor();
 		Assert.True(cursor.isLoading);
 
 		cursor.SetAction(true);
@@ -98,21 +119,16 @@ public class TooltipTests : IDisposable
 	{
 		SFXManager sfx = new GameObject("SFXManager").AddComponent<SFXManager>();
 		sfx.sfxEnabled = true;
-		GameObject cursorObject = new GameObject("CursorManager");
-		cursorObject.SetActive(false);
-		CursorManager cursor = cursorObject.AddComponent<CursorManager>();
-		cursor.Raycaster = cursorObject.AddComponent<GraphicRaycaster>();
+		CursorManager cursor = NewCursor();
 		AudioClip click = new AudioClip(), closeClick = new AudioClip();
 		cursor.clicks = new List<AudioClip> { click };
 		cursor.closeClicks = new List<AudioClip> { closeClick };
-		cursorObject.SetActive(true);
+		AddImage<Button>("close", canvas.transform, new Vector2(400f, 200f)).gameObject.AddComponent<CloseArea>();
+		Input.mousePosition = new Vector3(400f, 200f, 0f);
 		Host.Frame(0.1f);
 
 		Input.SetMouseButton(0, true);
 		Host.Frame(0.1f);
-		// As after a frame that found a close area on a button under the pointer.
-		cursor.SetAction(true);
-		cursor.SetClose(true);
 		Input.SetMouseButton(0, false);
 		Host.Frame(0.1f);
 

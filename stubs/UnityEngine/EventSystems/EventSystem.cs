@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine's event system (UnityEngine.EventSystems), written for this project: selection is kept; pointer raycasts find nothing.
+// Stand-in for the Unity engine's event system (UnityEngine.EventSystems), written for this project: selection is kept; pointer raycasts ask every graphic raycaster.
 using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
@@ -15,10 +17,26 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) => currentSelectedGameObject = selected;
 
-        public bool IsPointerOverGameObject() => false;
-        public bool IsPointerOverGameObject(int pointerId) => false;
+        // Whether a raycast hits anything at the mouse, or at the touch with that fingerId (-1, Unity's
+        // id of the left mouse button, is the mouse).
+        public bool IsPointerOverGameObject() => IsOver(Input.mousePosition);
+        public bool IsPointerOverGameObject(int pointerId) =>
+            pointerId == -1 ? IsPointerOverGameObject() : Input.touches.Any(t => t.fingerId == pointerId && IsOver(t.position));
 
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
+        // The hits of every active raycaster; one later in hierarchy order draws later, so its hits come first.
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            var raycasters = Host.roots.SelectMany(root => root.GetComponentsInChildren<GraphicRaycaster>()).Where(r => r.enabled);
+            foreach (var raycaster in raycasters.Reverse()) raycaster.Raycast(eventData, raycastResults);
+        }
+
+        bool IsOver(Vector2 point)
+        {
+            var hits = new List<RaycastResult>();
+            RaycastAll(new PointerEventData(this) { position = point }, hits);
+            return hits.Count > 0;
+        }
 
         void OnEnable() => enabledSystems.Add(this);
         void OnDisable() => enabledSystems.Remove(this);
@@ -37,6 +55,6 @@ namespace UnityEngine.EventSystems
 
     public struct RaycastResult
     {
-        public GameObject gameObject { get; }
+        public GameObject gameObject { get; internal set; }
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's UI components (UnityEngine.UI), written for this project: components
-// that keep what is set and draw nothing; navigation answers its explicit targets; raycasts find nothing.
+// that keep what is set and draw nothing; navigation answers its explicit targets; a raycast hits the
+// Graphics whose rectangle holds the point, the one drawn last first.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 
@@ -128,6 +130,18 @@ namespace UnityEngine.UI
     public class GraphicRaycaster : MonoBehaviour
     {
         internal GraphicRaycaster() { }
-        public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
+
+        // The active Graphics below this object that hold the point. A canvas draws in hierarchy
+        // order, so the later one there is drawn over the earlier and comes first.
+        public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) =>
+            resultAppendList.AddRange(GetComponentsInChildren<Graphic>().Where(g => g.enabled && Holds(g.rectTransform, eventData.position))
+                .Reverse().Select(g => new RaycastResult { gameObject = g.gameObject }));
+
+        // The rectangle is sizeDelta around the pivot (centred here), moved, turned and scaled with the transform.
+        static bool Holds(RectTransform rect, Vector2 point)
+        {
+            var local = rect.InverseTransformPoint(point);
+            return Mathf.Abs(local.x) <= rect.sizeDelta.x * 0.5f && Mathf.Abs(local.y) <= rect.sizeDelta.y * 0.5f;
+        }
     }
 }
