@@ -36,6 +36,7 @@ public class GameConsoleCommands : MonoBehaviour
         SmartConsole.RegisterCommand("providers", "lists all providers", ListProviders);
         SmartConsole.RegisterCommand("orders", "lists all orders", ListOrders);
         SmartConsole.RegisterCommand("contracts", "lists all contracts", ListContracts);
+        SmartConsole.RegisterCommand("incidents", "lists all incidents", ListIncidents);
         SmartConsole.RegisterCommand("score", "show current score", ShowScore);
         SmartConsole.RegisterCommand("scenario", "[index/'next'/'previous']: launch scenario with given index, which is a number that starts with 0", StartScenario);
         SmartConsole.RegisterCommand("contract", "[contractID] [providerID]: adds a contract", AddContract);

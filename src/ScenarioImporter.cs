@@ -95,7 +95,8 @@ public class Incident
     public override string ToString()
     {
         return string.Format("Incident: weeks {0}-{1}, modalities {2}, route {3}, {4} days delay, blocks traffic: {5}",
-            weekActivate, weekDeactivate, modalities, edges, daysDelay, blocksTraffic);
+            weekActivate, weekDeactivate, modalities.Join(", ", m => m.modalityEnum.ToString()),
+            edges.Join(", ", e => e.routeEdgeEnum.ToString()), daysDelay, blocksTraffic);
     }
 
     /// <summary>

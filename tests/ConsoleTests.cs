@@ -1,16 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Lines typed in the console, on scenario 1 of the shipped collection, handed to the game's
-/// commands as the start program hands them.
+/// Lines typed in the console, on scenario 1 of the shipped collection given two incidents, handed
+/// to the game's commands as the start program hands them.
 /// </summary>
 public class ConsoleTests : IDisposable
 {
-    readonly TestScene scene = new TestScene(1);
+    const string Incidents = @"""incidents"": [
+        { ""ID"": ""STORM"", ""weekActivate"": 0, ""weekDeactivate"": 1, ""daysDelay"": 2, ""modalities"": [ { ""modality"": ""Train"" }, { ""modality"": ""Barge"" } ], ""edges"": [ { ""routeEdge"": ""PortToSouth"" } ] },
+        { ""ID"": ""STRIKE"", ""weekActivate"": 0, ""weekDeactivate"": 0, ""blocksTraffic"": true, ""modalities"": [ { ""modality"": ""Truck"" } ], ""edges"": [ { ""routeEdge"": ""PortToNorth"" }, { ""routeEdge"": ""NorthToDesti"" } ] } ]";
+
+    readonly TestScene scene = new TestScene(1, File.ReadAllText(Path.Combine("Data", "ScenarioCollection.json")).Replace(@"""incidents"": []", Incidents));
     readonly List<string> logged = new List<string>();
 
     public ConsoleTests()
@@ -46,6 +51,9 @@ public class ConsoleTests : IDisposable
         Assert.True(clock.IsPaused);
         Type("day");
         Assert.Equal("Week: 0, Day: Tuesday", Type("time"));
+        Assert.Equal(new[] { "Incident: weeks 0-0, modalities Truck, route PortToNorth, NorthToDesti, 0 days delay, blocks traffic: True",
+            "Incident: weeks 0-1, modalities Train, Barge, route PortToSouth, 2 days delay, blocks traffic: False" },
+            Type("incidents").Split('\n').OrderBy(line => line));
         Type("settimescale 2");
         Assert.Equal(2f, clock.TimeScale);
         Assert.Equal("Time scale is 2", Type("gettimescale"));
