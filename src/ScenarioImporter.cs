@@ -165,11 +165,10 @@ public class Incident
             return false;
         }
 
-        // A provider passes this check only when its destination is affected, or when it has no
-        // intermediate node; the None-intermediate branch returns false only if the destination is
-        // unaffected and there is no intermediate stop.
+        // A provider passes this check only when its destination or its intermediate node is
+        // affected; a provider with no intermediate node needs an affected destination.
         if (!affectedLocations.Contains(provider.nodeDestinationEnum)
-            && provider.nodeIntermediateEnum == Location.None && !affectedLocations.Contains(provider.nodeIntermediateEnum))
+            && (provider.nodeIntermediateEnum == Location.None || !affectedLocations.Contains(provider.nodeIntermediateEnum)))
         {
             return false;
         }

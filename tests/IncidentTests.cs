@@ -105,4 +105,20 @@ public class IncidentTests
         Assert.Equal(2, gameLog.Count(line => line.StartsWith("GameEventLogger.LogIncidentStarted")));
         Assert.Equal(2, gameLog.Count(line => line.StartsWith("GameEventLogger.LogIncidentEnded")));
     }
+
+    [Fact]
+    public void AnIncidentOnlyOnTheOtherSideOfThePortLeavesAContractViaSouthAlone()
+    {
+        Provider railSouth = JsonUtility.FromJson<ScenarioCollection>("{ " + Providers + " }").providers[0];
+        railSouth.Preprocess();
+        var contract = new ContractState(new OrderState(new Order()), new ProviderState(railSouth));
+        Incident north = JsonUtility.FromJson<Incident>(Incident("NORTH", 1, 2, false, "PortToNorth", "Train"));
+        Incident south = JsonUtility.FromJson<Incident>(Incident("SOUTH", 1, 2, false, "PortToSouth", "Train"));
+        north.Preprocess();
+        south.Preprocess();
+
+        // Both leave from the port by train, but only the south one lies on the route.
+        Assert.False(north.AffectsContract(contract));
+        Assert.True(south.AffectsContract(contract));
+    }
 }
