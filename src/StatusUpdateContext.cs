@@ -16,15 +16,16 @@ public class StatusUpdateContext
     public Modality chosenModality;
 
     /// <summary>
-    /// trafficBlocked is not copied, and avoidedModalities is appended to rather than replaced, so
-    /// repeated copies accumulate entries.
+    /// Every field is taken from the other context; avoidedModalities is replaced, not appended to.
     /// </summary>
     public void CopyFrom(StatusUpdateContext other)
     {
         this.daysDelay = other.daysDelay;
+        this.trafficBlocked = other.trafficBlocked;
         this.triggeredTrucking = other.triggeredTrucking;
         this.triggeredInsurance = other.triggeredInsurance;
         this.insuredAmount = other.insuredAmount;
+        this.avoidedModalities.Clear();
         this.avoidedModalities.AddRange(other.avoidedModalities);
         this.chosenModality = other.chosenModality;
     }

@@ -82,4 +82,17 @@ public class StatusUpdateTests
         Assert.Same(manual.Provider, received.Last().StatusUpdate.Provider);
         Assert.DoesNotContain(received, update => update.StatusUpdate.Provider.ID == "IDL");
     }
+
+    [Fact]
+    public void ACopiedContextTakesTheBlockadeAndOnlyTheAvoidedModalitiesOfItsSource()
+    {
+        var update = new StatusUpdate(new StatusUpdateTemplate { ifDelayedTitle = "Blocked", ifSynchroNoDelayTitle = "Switched" }, null, null);
+        var blocked = new StatusUpdateContext { trafficBlocked = true };
+        var context = new StatusUpdateContext();
+        context.avoidedModalities.Add(Modality.Train);
+
+        context.CopyFrom(blocked);
+
+        Assert.Equal("Blocked", update.GetTitle(context, StatusUpdateType.OpeningMessage));
+    }
 }
