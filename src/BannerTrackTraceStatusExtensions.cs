@@ -212,15 +212,14 @@ public static class BannerTrackTraceStatusExtensions
 		case BannerTrackTraceStatus.DeliverNorth_PickupNorth:
 			switch (ttEvent)
 			{
-			// Here a repeat of PickupNorth gives Fail, while the PickupNorth status accepts it.
 			case BannerTrackTraceEvent.None:
 			case BannerTrackTraceEvent.EnRoute:
+			case BannerTrackTraceEvent.PickupNorth:
 				return status;
 			case BannerTrackTraceEvent.DeliverDesti:
 				return BannerTrackTraceStatus.DeliverNorth_PickupNorth_DeliverDesti;
 			case BannerTrackTraceEvent.PickupPort:
 			case BannerTrackTraceEvent.DeliverNorth:
-			case BannerTrackTraceEvent.PickupNorth:
 			case BannerTrackTraceEvent.DeliverSouth:
 			case BannerTrackTraceEvent.PickupSouth:
 				return BannerTrackTraceStatus.Fail;

@@ -85,4 +85,13 @@ public class ScreenTests
             Host.Frame(10f);
         Assert.Equal(3, letters.activeLetters.Count);
     }
+
+    [Fact]
+    public void TrackTraceDayKeepsItsNorthStopsWhenThePickupThereRepeats()
+    {
+        BannerTrackTraceStatus status = BannerTrackTraceStatus.None.GetStatusAfterEvent(BannerTrackTraceEvent.DeliverNorth)
+            .GetStatusAfterEvent(BannerTrackTraceEvent.PickupNorth);
+
+        Assert.Equal(BannerTrackTraceStatus.DeliverNorth_PickupNorth, status.GetStatusAfterEvent(BannerTrackTraceEvent.PickupNorth));
+    }
 }
