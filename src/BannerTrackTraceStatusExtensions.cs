@@ -259,11 +259,10 @@ public static class BannerTrackTraceStatusExtensions
 		case BannerTrackTraceStatus.PickupNorth_DeliverDesti:
 			switch (ttEvent)
 			{
-			// Unlike the other destination statuses, this one still accepts EnRoute.
 			case BannerTrackTraceEvent.None:
-			case BannerTrackTraceEvent.EnRoute:
 			case BannerTrackTraceEvent.DeliverDesti:
 				return status;
+			case BannerTrackTraceEvent.EnRoute:
 			case BannerTrackTraceEvent.PickupPort:
 			case BannerTrackTraceEvent.DeliverNorth:
 			case BannerTrackTraceEvent.PickupNorth:
