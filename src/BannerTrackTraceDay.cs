@@ -37,10 +37,11 @@ public class BannerTrackTraceDay : MonoBehaviour
 	{
 		// An event that does not fit the current status gives Fail, which is logged and also shown
 		// as an icon.
+		BannerTrackTraceStatus previousStatus = status;
 		status = status.GetStatusAfterEvent(shipmentEvent);
 		if (status == BannerTrackTraceStatus.Fail)
 		{
-			Debug.LogError("Could not add event (" + shipmentEvent + ") to status " + status);
+			Debug.LogError("Could not add event (" + shipmentEvent + ") to status " + previousStatus);
 		}
 		// Any event, even None, lights the slot fully.
 		image.color = image.color.seta(1f);
