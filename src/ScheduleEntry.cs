@@ -100,9 +100,14 @@ public class ScheduleEntry
             if (simulationOptions.Count != other.simulationOptions.Count)
                 return false;
             
+            // Options are compared by their contents, so entries read separately can be equal.
             for (int i = 0; i < simulationOptions.Count; i++)
-                if (simulationOptions[i] != other.simulationOptions[i])
+            {
+                ScheduleModality option = simulationOptions[i], otherOption = other.simulationOptions[i];
+                if (option.modality != otherOption.modality || option.daysUnderwayBase != otherOption.daysUnderwayBase
+                    || option.daysUnderwayLastMile != otherOption.daysUnderwayLastMile || option.weight != otherOption.weight)
                     return false;
+            }
 
             return true;
         }

@@ -178,5 +178,7 @@ public class ScenarioImportTests
         Assert.Equal(new[] { "JAM" }, ScenarioImporter.scenarios[2].incidents.Select(i => i.ID));
         Assert.Equal(2, scene.simulation.State.GetOrderStates().Count);
         Assert.Equal("Test", ScenarioImporter.Get().versionName);
+        // A schedule read back from the exported file equals the one that was written.
+        Assert.Equal(exporter.collection.providers[0].arrivalSchedule, ScenarioImporter.scenarios[2].providers[0].arrivalSchedule);
     }
 }
