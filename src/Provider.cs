@@ -99,7 +99,7 @@ public class Provider
 
 
         // A name that does not parse leaves the enum fields at their defaults, and later steps in
-        // this block are skipped; the option costs below are still set.
+        // this block are skipped with an error logged; the option costs below are still set.
         try
         {
             iconIDEnum = (ProviderIcon)Enum.Parse(typeof(ProviderIcon), this.iconID);
@@ -115,6 +115,7 @@ public class Provider
             communicationLevelEnum = (CommunicationLevel)this.communicationLevel;
         } catch (ArgumentException e)
         {
+            UnityEngine.Debug.LogError("Provider " + this.name + " has an icon or route that could not be read: " + e.Message);
         }
 
         SetOptionCost(ContractOption.IncludingLastMile, this.costLastMile);
