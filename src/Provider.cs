@@ -210,8 +210,12 @@ public class Provider
                             }
                         }
 
-                        // Adding Int32.MaxValue when no second-edge entry exists overflows and
-                        // wraps to a negative value.
+                        // With no second-edge entry the last mile adds nothing, as GetCO2Usage
+                        // counts it.
+                        if (minLastMileCO2 == Int32.MaxValue)
+                        {
+                            minLastMileCO2 = maxLastMileCO2 = 0;
+                        }
                         minCO2 = Mathf.Min(minCO2, firstEdgeCO2.CO2 + minLastMileCO2);
                         maxCO2 = Mathf.Max(maxCO2, firstEdgeCO2.CO2 + maxLastMileCO2);
                     }
