@@ -391,6 +391,8 @@ public class GameSimulation : MonoBehaviour
 				{
 					shipment.Modality = Modality.Truck;
 					shipment.IsTruckingTriggered = true;
+					// The trip now lasts as long as the truck's, as the status update tells.
+					daysUnderway = contract.Schedule.GetDaysUnderway(shipment.Location, shipment.NextLocation, shipment.Modality);
 
 					int weeklyCostPerTEU = contract.GetWeeklyCostPerTEU();
 					int truckingCostPerTEU = contract.Provider.GetOptionCostPerTEU(ContractOption.TruckingInCaseOfHindrance);
