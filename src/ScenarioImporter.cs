@@ -538,9 +538,9 @@ public class ScenarioImporter : SingletonBehaviour<ScenarioImporter>
 
     private ScenarioCollection ReadCollectionFromFile(string scenarioPath, string validationPath, int nextScenarioID)
     {
-        // The reader is never disposed. A missing file throws and stops the whole initialization,
-        // including the tutorial that was already read.
-        string json = new StreamReader(scenarioPath).ReadToEnd();
+        // A missing file throws and stops the whole initialization, including the tutorial that
+        // was already read.
+        string json = File.ReadAllText(scenarioPath);
         return ReadCollectionFromString(scenarioPath, json, validationPath, nextScenarioID);
     }
 
