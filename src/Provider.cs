@@ -99,7 +99,7 @@ public class Provider
 
 
         // A name that does not parse leaves the enum fields at their defaults, and later steps in
-        // this block are skipped; the option costs below are still set.
+        // this block are skipped with an error logged; the option costs below are still set.
         try
         {
             iconIDEnum = (ProviderIcon)Enum.Parse(typeof(ProviderIcon), this.iconID);
@@ -115,6 +115,7 @@ public class Provider
             communicationLevelEnum = (CommunicationLevel)this.communicationLevel;
         } catch (ArgumentException e)
         {
+            UnityEngine.Debug.LogError("Provider " + this.name + " has an icon or route that could not be read: " + e.Message);
         }
 
         SetOptionCost(ContractOption.IncludingLastMile, this.costLastMile);
@@ -209,8 +210,12 @@ public class Provider
                             }
                         }
 
-                        // Adding Int32.MaxValue when no second-edge entry exists overflows and
-                        // wraps to a negative value.
+                        // With no second-edge entry the last mile adds nothing, as GetCO2Usage
+                        // counts it.
+                        if (minLastMileCO2 == Int32.MaxValue)
+                        {
+                            minLastMileCO2 = maxLastMileCO2 = 0;
+                        }
                         minCO2 = Mathf.Min(minCO2, firstEdgeCO2.CO2 + minLastMileCO2);
                         maxCO2 = Mathf.Max(maxCO2, firstEdgeCO2.CO2 + maxLastMileCO2);
                     }

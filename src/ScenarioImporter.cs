@@ -165,11 +165,10 @@ public class Incident
             return false;
         }
 
-        // A provider passes this check only when its destination is affected, or when it has no
-        // intermediate node; the None-intermediate branch returns false only if the destination is
-        // unaffected and there is no intermediate stop.
+        // A provider passes this check only when its destination or its intermediate node is
+        // affected; a provider with no intermediate node needs an affected destination.
         if (!affectedLocations.Contains(provider.nodeDestinationEnum)
-            && provider.nodeIntermediateEnum == Location.None && !affectedLocations.Contains(provider.nodeIntermediateEnum))
+            && (provider.nodeIntermediateEnum == Location.None || !affectedLocations.Contains(provider.nodeIntermediateEnum)))
         {
             return false;
         }
@@ -539,9 +538,9 @@ public class ScenarioImporter : SingletonBehaviour<ScenarioImporter>
 
     private ScenarioCollection ReadCollectionFromFile(string scenarioPath, string validationPath, int nextScenarioID)
     {
-        // The reader is never disposed. A missing file throws and stops the whole initialization,
-        // including the tutorial that was already read.
-        string json = new StreamReader(scenarioPath).ReadToEnd();
+        // A missing file throws and stops the whole initialization, including the tutorial that
+        // was already read.
+        string json = File.ReadAllText(scenarioPath);
         return ReadCollectionFromString(scenarioPath, json, validationPath, nextScenarioID);
     }
 
