@@ -14,8 +14,7 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
 {
     #region Variables
     /// <summary>
-    /// The lists in here keep growing for the object's lifetime. Nothing shown clears them between
-    /// sessions.
+    /// Replaced by SetScenario, so each session starts with empty lists.
     /// </summary>
     private LoggedTypes loggedData = new LoggedTypes();
 
@@ -159,7 +158,7 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
         writer.Close();
         
         // Saving also ends console logging, so events logged after WriteToFile only stay in memory
-        // until the next write.
+        // until the next write, or until SetScenario starts a new session.
         StopLogging();
     }
     #endregion
@@ -167,6 +166,7 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
     #region Set Session Data
     public void SetScenario(string versionName, Scenario scenario)
     {
+        loggedData = new LoggedTypes();
         loggedData.versionName = versionName;
         loggedData.scenario = scenario;
         // The start time fixes the folder and file names for this session, and both the log and

@@ -123,4 +123,20 @@ public class RoundEndTests
         Assert.Equal("Wednesday", (string)arrived["simulationWeekdayName"]);
         Assert.All(json["scoreMutations"], e => Assert.StartsWith("ScoreChange_", (string)e["eventName"]));
     }
+
+    [Fact]
+    public void NextSessionsReportHoldsOnlyItsOwnEvents()
+    {
+        using var scene = new TestScene(0);
+        SignHighPriorityOrder(scene.simulation);
+        scene.simulation.EndRound();
+
+        LoggedEvents.Get().SetScenario("1.0", ScenarioImporter.scenarios[1]);
+        LoggedEvents.Get().WriteToFile();
+
+        JObject json = JObject.Parse(File.ReadAllText(Assert.Single(Directory.GetFiles("Output", "*_1.0_scenario1.json", SearchOption.AllDirectories))));
+        Assert.Empty(json["playerActions"]);
+        Assert.Empty(json["simulationEvents"]);
+        Assert.Empty(json["scoreMutations"]);
+    }
 }
