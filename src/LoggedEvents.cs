@@ -27,6 +27,7 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
     #region Startup / Shutdown
     protected override void OnDestroying()
     {
+        StopLogging();
     }
 
     protected override void OnEnabling()
@@ -45,6 +46,9 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
     /// </summary>
     private void StartLogging()
     {
+        // Ends an earlier session's logging that WriteToFile has not stopped yet.
+        StopLogging();
+
         if (!Directory.Exists("Output"))
         {
             Directory.CreateDirectory("Output");
@@ -170,8 +174,7 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
         loggedData.versionName = versionName;
         loggedData.scenario = scenario;
         // The start time fixes the folder and file names for this session, and both the log and
-        // the JSON use it. Calling this again starts a new name and registers HandleLog a second
-        // time.
+        // the JSON use it. Calling this again starts a new name and closes the earlier log.
         loggedData.startSystemTime = System.DateTime.Now;
         StartLogging();
     }
