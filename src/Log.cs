@@ -75,8 +75,8 @@ public class Log : SingletonBehaviour<Log>
 
 	private bool IsCodeFieldValid()
 	{
-		// int.Parse throws on text that is not a number or is out of int range.
-		return codeField.text != null && codeField.text.Length > 0 && int.Parse(codeField.text) == unlockKey; 
+		// Text that is not a number or is out of int range does not match.
+		return codeField.text != null && codeField.text.Length > 0 && int.TryParse(codeField.text, out int code) && code == unlockKey; 
 	}
 
 	public void UnlockAttempt()
@@ -84,7 +84,7 @@ public class Log : SingletonBehaviour<Log>
 		if(unlocked)
 			return;
 
-		if(codeField.text != null && codeField.text.Length > 0 && int.Parse(codeField.text) == unlockKey)
+		if(codeField.text != null && codeField.text.Length > 0 && int.TryParse(codeField.text, out int code) && code == unlockKey)
 		{
 			unlocked = true;
 			HandleState();
