@@ -62,12 +62,10 @@ public class ValidationUtils
                         }
                         else
                         {
-                            // The ID is added here when it is present and again on the next line,
-                            // so a provider's ID can appear twice or be null in the list. Lookups
-                            // use Contains, which gives the same answer either way.
+                            // Only a present ID goes into the list, so a reference to an empty ID
+                            // fails the lookups below.
                             providerIDs.Add(p.ID);
                         }
-                        providerIDs.Add(p.ID);
 
                         // The day counts are compared with <= 0. A list with one entry passes.
                         if (p.GetDepartureDays().Count <= 0)
