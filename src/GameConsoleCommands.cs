@@ -211,13 +211,13 @@ public class GameConsoleCommands : MonoBehaviour
         }
 
         // The number is passed to GetOrderByIndex, so it names an order position rather than an
-        // order ID.
-        int orderID = int.Parse(tokens[1]);
-        OrderState orderState = state.GetOrderByIndex(orderID);
+        // order ID. Text that is not a number finds no order.
+        int orderID;
+        OrderState orderState = int.TryParse(tokens[1], out orderID) ? state.GetOrderByIndex(orderID) : null;
 
         if (orderState == null)
         {
-            Debug.LogFormat("Order index {0} not found", orderID);
+            Debug.LogFormat("Order index {0} not found", tokens[1]);
             return;
         }
 
