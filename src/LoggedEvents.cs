@@ -14,8 +14,7 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
 {
     #region Variables
     /// <summary>
-    /// The lists in here keep growing for the object's lifetime. Nothing shown clears them between
-    /// sessions.
+    /// Replaced by SetScenario, so each session starts with empty lists.
     /// </summary>
     private LoggedTypes loggedData = new LoggedTypes();
 
@@ -28,6 +27,7 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
     #region Startup / Shutdown
     protected override void OnDestroying()
     {
+        StopLogging();
     }
 
     protected override void OnEnabling()
@@ -46,6 +46,9 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
     /// </summary>
     private void StartLogging()
     {
+        // Ends an earlier session's logging that WriteToFile has not stopped yet.
+        StopLogging();
+
         if (!Directory.Exists("Output"))
         {
             Directory.CreateDirectory("Output");
@@ -159,7 +162,7 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
         writer.Close();
         
         // Saving also ends console logging, so events logged after WriteToFile only stay in memory
-        // until the next write.
+        // until the next write, or until SetScenario starts a new session.
         StopLogging();
     }
     #endregion
@@ -167,11 +170,11 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
     #region Set Session Data
     public void SetScenario(string versionName, Scenario scenario)
     {
+        loggedData = new LoggedTypes();
         loggedData.versionName = versionName;
         loggedData.scenario = scenario;
         // The start time fixes the folder and file names for this session, and both the log and
-        // the JSON use it. Calling this again starts a new name and registers HandleLog a second
-        // time.
+        // the JSON use it. Calling this again starts a new name and closes the earlier log.
         loggedData.startSystemTime = System.DateTime.Now;
         StartLogging();
     }
