@@ -61,7 +61,8 @@ public class VibrationManager : MonoBehaviour {
     }
 
     void OnDestroy() { //  just in case
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     private void CustomAwake() {
