@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -83,9 +84,10 @@ public class FormExtension : MonoBehaviour
         else if (Input.GetKeyUp(KeyCode.Return))
         {
             // Enter acts on release and walks forward from the current selection to the first
-            // Button, then submits it.
+            // Button, then submits it; a walk that comes back to a visited selectable stops.
             Selectable s = GetCurrent();
-            while (s != null && s.GetComponent<Button>() == null)
+            HashSet<Selectable> visited = new HashSet<Selectable>();
+            while (s != null && s.GetComponent<Button>() == null && visited.Add(s))
                 s = GetNext(s);
 
             if(s != null && s.GetComponent<Button>() != null)
