@@ -103,9 +103,8 @@ public class FingerManager : MonoBehaviour {
 		// taken and the loop restarts.
 		while(fingers.Count > 0){
 			foreach (KeyValuePair<int, FingerMetrics>kvp in fingers) {
-				// With metrics off the stored value is null and this call throws; it relies on
-				// metrics being required.
-				Remove(kvp.Key, kvp.Value.history.last());
+				// A finger pressed with metrics off has no history, so the last known position is used.
+				Remove(kvp.Key, kvp.Value != null ? kvp.Value.history.last() : lastPosition);
 				break;
 			}
 		}
@@ -142,7 +141,7 @@ public class FingerManager : MonoBehaviour {
 		else {
             // Begin, move and stationary phases all land here, so a held finger reports a move
             // every frame.
-            if(requireMetrics) fingers[id].AddPoint(position);
+            if(fingers[id] != null) fingers[id].AddPoint(position);
             foreach (IFingerChangeListener l in listeners)
                 l.OnFingerMoved(fingers[id], position);
 		}
@@ -151,7 +150,7 @@ public class FingerManager : MonoBehaviour {
 	void Remove(int id, Vector2 position){
         lastPosition = position;
         if (fingers.ContainsKey(id)){
-			if(requireMetrics) {
+			if(fingers[id] != null) {
                 // The release position is recorded before End, because AddPoint ignores points
                 // once ended.
                 fingers [id].AddPoint(position);

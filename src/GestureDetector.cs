@@ -235,7 +235,8 @@ public class GestureDetector : MonoBehaviour, IFingerChangeListener
 
     public void OnFingerReleased(FingerMetrics finger, Vector2 position)
     {
-        if (!fingerToDetectorSets.ContainsKey(finger))
+        // A finger pressed before metrics were required is released without metrics.
+        if (finger == null || !fingerToDetectorSets.ContainsKey(finger))
         {
             return;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -22,8 +23,12 @@ public class GestureTests : IDisposable
 	{
 		public List<InteractionHotspot> tapped = new List<InteractionHotspot>();
 		public List<float> scrolled = new List<float>();
+		public List<GestureResult> results = new List<GestureResult>();
 
-		public void OnGestureResult(InteractionHotspot hotspot, GestureResult activeResult) { }
+		public void OnGestureResult(InteractionHotspot hotspot, GestureResult activeResult)
+		{
+			results.Add(activeResult);
+		}
 		public void OnGestureRevoked(InteractionHotspot hotspot, GestureResult revokedResult) { }
 		public void OnGestureCanceled(InteractionHotspot hotspot, GestureResult canceledResult) { }
 		public void OnGestureFinished(InteractionHotspot hotspot, GestureResult finishedResult)
@@ -90,5 +95,48 @@ public class GestureTests : IDisposable
 
 		GestureResult result = new GestureResult(GestureType.PINCH, new List<FingerMetrics> { first, second });
 		Assert.Equal(1f, result.GetDuration(), 3);
+	}
+
+	static Touch Finger(int id, TouchPhase phase, float x, float y)
+	{
+		return new Touch { fingerId = id, phase = phase, position = new Vector2(x, y) };
+	}
+
+	[Fact]
+	public void FingerHeldWithoutMetricsIsClearedOnPauseAndReleasedAfterTheDetectorRequiresMetrics()
+	{
+		typeof(FingerManager).GetField("requireMetrics", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		new GameObject("EventSystem").AddComponent<EventSystem>();
+		new GameObject("Main Camera").AddComponent<Camera>();
+		FingerManager fingers = new GameObject("FingerManager").AddComponent<FingerManager>();
+		Input.mousePosition = new Vector3(300f, 100f, 0f);
+		Input.SetMouseButton(0, true);
+		Host.Frame(0.1f);
+		typeof(FingerManager).GetMethod("OnApplicationPause", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fingers, new object[] { true });
+		Assert.Empty(fingers.fingers);
+
+		// Held again when the detector starts and requires metrics: moved while a touch taps, then
+		// released.
+		Input.SetMouseButton(0, false);
+		Host.Frame(0.1f);
+		Input.SetMouseButton(0, true);
+		Host.Frame(0.1f);
+		GestureDetector detector = new GameObject("GestureDetector").AddComponent<GestureDetector>();
+		detector.settings = new GestureSettings { maxTapDuration = 0.5f, distanceThreshold = 0.05f };
+		detector.screenHotspot = new GameObject("screen").AddComponent<InteractionHotspot>();
+		detector.screenHotspot.gestures.Add(new GestureHotspotEvent { type = GestureType.TAP, onFinished = new UnityEvent() });
+		Listener listener = new GameObject("listener").AddComponent<Listener>();
+		detector.screenHotspot.SetListener(listener.gameObject);
+		Host.Frame(0.1f);
+		Input.touches = new[] { Finger(0, TouchPhase.Began, 600f, 400f) };
+		Host.Frame(0.1f);
+		Input.touches = new[] { Finger(0, TouchPhase.Ended, 600f, 400f) };
+		Host.Frame(0.1f);
+		Assert.Equal(new List<InteractionHotspot> { detector.screenHotspot }, listener.tapped);
+
+		Input.touches = null;
+		Input.SetMouseButton(0, false);
+		Host.Frame(0.1f);
+		Assert.Empty(fingers.fingers);
 	}
 }
