@@ -190,9 +190,11 @@ public class GestureDetector : MonoBehaviour, IFingerChangeListener
         }
 
         fingersActive.Add(finger);
-        // Registered with null before the sets are built; CheckResults treats a missing key as a
+        // Registered with null and an empty set list before the sets are built, so a finger on a
+        // hotspot that waits for a second finger is kept; CheckResults treats a missing key as a
         // finger to drop.
         fingerToActiveSet.Add(finger, null);
+        fingerToDetectorSets.Add(finger, new List<TouchDetectorSet>());
 
         // Must run before CreateDetectorSets, which counts this finger among the hotspot's fingers
         // when checking finger counts.

@@ -50,13 +50,13 @@ public class PinchDetector : ITouchDetector
 		if (result.IsActive()) {
             Vector2 old_vector1 = result.GetLastPosition(0);
 
-            // Updates vector2 only; vector1 stays the starting midpoint, so rotation is from that
-            // start.
+            // Updates vector2 only; vector1 stays the starting midpoint, and rotation is taken
+            // about the current midpoint, vector2, as at the start.
             result.vector2 = (result.GetLastPosition(0)+result.GetLastPosition(1))/2;
 		    result.magnitude = (result.GetLastPosition(0)-result.GetLastPosition(1)).magnitude;
 		    result.scaling = result.magnitude / startDistance;
 
-            Vector2 tmp = old_vector1 - result.vector1;
+            Vector2 tmp = old_vector1 - result.vector2;
             result.rotation = Mathf.Atan2(tmp.x, tmp.y);
 
             if (!Invariant()){

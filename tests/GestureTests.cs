@@ -139,4 +139,34 @@ public class GestureTests : IDisposable
 		Host.Frame(0.1f);
 		Assert.Empty(fingers.fingers);
 	}
+
+	[Fact]
+	public void PinchOnAHotspotWithOnlyPinchFollowsBothFingersMovedTogetherWithoutTurning()
+	{
+		new GameObject("EventSystem").AddComponent<EventSystem>();
+		new GameObject("Main Camera").AddComponent<Camera>();
+		new GameObject("FingerManager").AddComponent<FingerManager>();
+		GestureDetector detector = new GameObject("GestureDetector").AddComponent<GestureDetector>();
+		detector.settings = new GestureSettings { distanceThreshold = 0.05f };
+		detector.screenHotspot = new GameObject("screen").AddComponent<InteractionHotspot>();
+		detector.screenHotspot.gestures.Add(new GestureHotspotEvent { type = GestureType.PINCH, onFinished = new UnityEvent() });
+		Listener listener = new GameObject("listener").AddComponent<Listener>();
+		detector.screenHotspot.SetListener(listener.gameObject);
+
+		// Finger 0 lands left of finger 1; both then slide right by the same steps.
+		Input.touches = new[] { Finger(0, TouchPhase.Began, 800f, 500f) };
+		Host.Frame(0.1f);
+		Input.touches = new[] { Finger(0, TouchPhase.Stationary, 800f, 500f), Finger(1, TouchPhase.Began, 1000f, 500f) };
+		Host.Frame(0.1f);
+		for (int step = 1; step <= 5; step++)
+		{
+			Input.touches = new[] { Finger(0, TouchPhase.Moved, 800f + 60f * step, 500f), Finger(1, TouchPhase.Moved, 1000f + 60f * step, 500f) };
+			Host.Frame(0.1f);
+		}
+
+		GestureResult pinch = Assert.Single(listener.results);
+		Assert.Equal(GestureType.PINCH, pinch.type);
+		Assert.Equal(Mathf.Atan2(-100f, 0f), pinch.rotation, 3);
+		Assert.Equal(1f, pinch.scaling, 3);
+	}
 }
