@@ -7,7 +7,7 @@ public class ShakeDetector : ITouchDetector
 	public GestureSettings settings;
 
 	/// <summary>
-	/// Kept across Setup, so counts from an earlier gesture carry over on a reused detector.
+	/// Reset by Setup, so a reused detector counts only the flips of its new gesture.
 	/// </summary>
 	private int directionChanges;
     private List<float> angleChanges = new List<float>();
@@ -18,6 +18,7 @@ public class ShakeDetector : ITouchDetector
 
 	public GestureResult Setup(List<FingerMetrics> metrics){
         angleChanges.Clear();
+        directionChanges = 0;
         result = new GestureResult (GestureType.SHAKE, metrics);
 		return result;
 	}

@@ -169,4 +169,36 @@ public class GestureTests : IDisposable
 		Assert.Equal(Mathf.Atan2(-100f, 0f), pinch.rotation, 3);
 		Assert.Equal(1f, pinch.scaling, 3);
 	}
+
+	[Fact]
+	public void ShakeDetectorSetUpAgainCountsOnlyTheFlipsOfItsNewGesture()
+	{
+		FingerMetrics.Update();
+		ShakeDetector shake = new ShakeDetector();
+		shake.SetSettings(new GestureSettings { distanceThreshold = 0.01f, minAngleFlips = 1, directionFlipStackSize = 1, directionFlipAngleThreshold = 30f });
+
+		// A finger circling its start turns at every step.
+		FingerMetrics circling = new FingerMetrics(0);
+		circling.AddPoint(new Vector2(500f, 500f));
+		GestureResult first = shake.Setup(new List<FingerMetrics> { circling });
+		foreach (Vector2 point in new[] { new Vector2(700f, 500f), new Vector2(500f, 700f), new Vector2(300f, 500f), new Vector2(500f, 300f), new Vector2(700f, 500f), new Vector2(500f, 700f) })
+		{
+			circling.AddPoint(point);
+			shake.OnTouchChange();
+		}
+		shake.OnTouchEnd();
+		Assert.True(first.IsFinished());
+
+		// A straight drag is no shake.
+		FingerMetrics straight = new FingerMetrics(1);
+		straight.AddPoint(new Vector2(500f, 500f));
+		GestureResult second = shake.Setup(new List<FingerMetrics> { straight });
+		for (int step = 1; step <= 5; step++)
+		{
+			straight.AddPoint(new Vector2(500f + 100f * step, 500f));
+			shake.OnTouchChange();
+		}
+		shake.OnTouchEnd();
+		Assert.True(second.IsCanceled());
+	}
 }
