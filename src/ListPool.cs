@@ -94,14 +94,17 @@ public static class ObjectPool<T> {
     }
 
     /// <summary>
-    /// Runs without the lock. With a filler set, the pool is refilled in a batch of FILL_RATE and
-    /// one item is taken; otherwise a new one is made through its parameterless constructor.
+    /// The filler runs without the lock; the item is taken under it. With a filler set, the pool is
+    /// refilled in a batch of FILL_RATE and one item is taken; otherwise a new one is made through
+    /// its parameterless constructor.
     /// </summary>
     static T Create() {
         if (filler != null) {
             filler(FILL_RATE);
-            if (pool.Count > 0) {
-                return pool.Pop();
+            lock (pool) {
+                if (pool.Count > 0) {
+                    return pool.Pop();
+                }
             }
         }
         return Activator.CreateInstance<T>();
