@@ -146,8 +146,8 @@ public class IOBits
     public void WriteBits(int fromBitIndex, byte bitsToWrite, int valueToWrite)
     {
         //make sure we have enough bytes to write the content
-        var bytesRequired = (fromBitIndex + bitsToWrite) / 8;
-        while (bytesRequired >= bytes.Count)
+        var bytesRequired = (fromBitIndex + bitsToWrite + 7) / 8;
+        while (bytesRequired > bytes.Count)
             bytes.Add(0); //add extra bytes to make enough
 
         //starting position
@@ -200,14 +200,14 @@ public class IOBits
     }
 
     /// <summary>
-    /// Overwrites whole bytes; the list grows to cover index start + length.
+    /// Overwrites whole bytes; the list grows to cover index start + length - 1.
     /// </summary>
     public void WriteBytes(int fromBitIndex, byte[] bytesToWrite)
     {
         //starting position
         int currentByteIndex = (int)(Mathf.Ceil((fromBitIndex - 1) / 8f));
 
-        int byteToBeWrittenTo = currentByteIndex + bytesToWrite.Length;
+        int byteToBeWrittenTo = currentByteIndex + bytesToWrite.Length - 1;
         while (byteToBeWrittenTo >= bytes.Count)
             bytes.Add(0); //add extra bytes to make enough
 
