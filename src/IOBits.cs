@@ -111,16 +111,16 @@ public class IOBits
 
     public void WriteBytes(byte[] bytesToWrite)
     {
-        // Moves the pointer onto a byte boundary before whole-byte access, e.g. 5 becomes 8 and 8
-        // stays 8.
-        pointer = (int)(Mathf.Ceil((pointer - 1) / 8f) * 8);
+        // Moves the pointer onto a byte boundary before whole-byte access, e.g. 1 and 5 become 8 and
+        // 8 stays 8.
+        pointer = (int)(Mathf.Ceil(pointer / 8f) * 8);
         WriteBytes(pointer, bytesToWrite);
         pointer += bytesToWrite.Length * 8;
     }
 
     public byte[] ReadBytes(int bytesToRead)
     {
-        pointer = (int)(Mathf.Ceil((pointer - 1) / 8f) * 8);
+        pointer = (int)(Mathf.Ceil(pointer / 8f) * 8);
         var result = ReadBytes(pointer, bytesToRead);
         pointer += bytesToRead * 8;
         return result;
@@ -194,7 +194,7 @@ public class IOBits
     public byte[] ReadBytes(int fromBitIndex, int bytesToRead)
     {
         //starting position
-        int currentByteIndex = (int)(Mathf.Ceil((fromBitIndex - 1) / 8f));
+        int currentByteIndex = (int)(Mathf.Ceil(fromBitIndex / 8f));
         // GetRange throws ArgumentException when the range runs past the buffer.
         return bytes.GetRange(currentByteIndex, bytesToRead).ToArray();
     }
@@ -205,7 +205,7 @@ public class IOBits
     public void WriteBytes(int fromBitIndex, byte[] bytesToWrite)
     {
         //starting position
-        int currentByteIndex = (int)(Mathf.Ceil((fromBitIndex - 1) / 8f));
+        int currentByteIndex = (int)(Mathf.Ceil(fromBitIndex / 8f));
 
         int byteToBeWrittenTo = currentByteIndex + bytesToWrite.Length - 1;
         while (byteToBeWrittenTo >= bytes.Count)

@@ -60,4 +60,17 @@ public class SettingsTests : ScratchDirectory
 		Assert.True(sfx.sfxEnabled);
 		Assert.False(settings.highQuality.enabled);
 	}
+
+	[Fact]
+	public void BytesWrittenAfterASingleBitLandInTheNextByte()
+	{
+		IOBits bits = new IOBits();
+		bits.WriteBits(1, 1);
+		bits.WriteBytes(new byte[] { 0xAB });
+		Assert.Equal(new byte[] { 0x01, 0xAB }, bits.ToBytes());
+
+		bits.ResetPointer();
+		Assert.Equal(1, bits.ReadBits(1));
+		Assert.Equal(new byte[] { 0xAB }, bits.ReadBytes(1));
+	}
 }
