@@ -25,14 +25,14 @@ public static class VectorListExtension
             }
         }
         // Now check the last point of the bunch
-        if (newpoints.last().sqrDistance(points.last()) > mergeDistanceSqr)
+        if (newpoints.Count <= 1 || newpoints.last().sqrDistance(points.last()) > mergeDistanceSqr)
         {
             newpoints.Add(points.last());
         }
         else
         {
-            // The last kept point is within range of the true end, so it is replaced by the end
-            // point rather than adding a near-duplicate.
+            // The last kept point, past the start, is within range of the true end, so it is
+            // replaced by the end point rather than adding a near-duplicate.
             newpoints[newpoints.Count - 1] = points.last();
         }
         return newpoints;

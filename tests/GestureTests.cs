@@ -91,4 +91,11 @@ public class GestureTests : IDisposable
 		GestureResult result = new GestureResult(GestureType.PINCH, new List<FingerMetrics> { first, second });
 		Assert.Equal(1f, result.GetDuration(), 3);
 	}
+
+	[Fact]
+	public void MergingPointsCloseToTheStartKeepsTheStartAndTheEnd()
+	{
+		Vector3 start = Vector3.zero, end = new Vector3(0.1f, 0, 0);
+		Assert.Equal(new List<Vector3> { start, end }, new List<Vector3> { start, end }.merge(1f));
+	}
 }
