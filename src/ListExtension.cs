@@ -230,7 +230,7 @@ public static class ListExtension
 	public static string Join<T>(this List<T> list, string separator, ToString<T> toString, int start = 0, int length = int.MaxValue)
 	{
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		int end = Mathf.Min(start + length, list.Count);
+		int end = start + Mathf.Min(length, list.Count - start);
 		for (int i = start; i < end; i++)
 			sb.Append(toString(list[i]) + (i == end - 1 ? "" : separator));
 		return sb.ToString();

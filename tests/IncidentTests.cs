@@ -105,4 +105,10 @@ public class IncidentTests
         Assert.Equal(2, gameLog.Count(line => line.StartsWith("GameEventLogger.LogIncidentStarted")));
         Assert.Equal(2, gameLog.Count(line => line.StartsWith("GameEventLogger.LogIncidentEnded")));
     }
+
+    [Fact]
+    public void JoinFromALaterStartTakesTheRemainingItems()
+    {
+        Assert.Equal("Train, Truck", new List<Modality> { Modality.Barge, Modality.Train, Modality.Truck }.Join(", ", 1));
+    }
 }
