@@ -18,11 +18,10 @@ public static class EditorExtension
 	public static System.Collections.Generic.List<Color> GetResizedColors(this Texture2D texture, int width, int height)
 	{
 		var list = new System.Collections.Generic.List<Color>();
-		// The extra +1 pixel makes each step slightly larger than 1/width, so exactly width
-		// samples fit below 1. Example: texture 100 wide, width 10 gives 0.101, sampling at
-		// 0.0505, 0.1515 … 0.9595.
-		var stepX = ((texture.width + 1f) / width) / texture.width;
-		var stepY = ((texture.height + 1f) / height) / texture.height;
+		// Each step is 1/width and the first sample sits half a step in, so exactly width samples
+		// fit below 1. Example: width 10 gives 0.1, sampling at 0.05, 0.15 … 0.95.
+		var stepX = 1f / width;
+		var stepY = 1f / height;
 		var offsetY = stepY / 2f;
 		// The list is row-major, rows from v=0 upwards.
 		while (offsetY < 1)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -59,5 +60,14 @@ public class CytarixTests : IDisposable
 		Assert.Equal(new[] { CytarixMode.NORMAL, CytarixMode.NORMAL, CytarixMode.NORMAL, CytarixMode.NORMAL }, Frames(4));
 		Assert.Equal(0.1f, CytarixManager.deltaTime, 4);
 		Assert.False(manager.usingHighQuality);
+	}
+
+	[Fact]
+	public void ResizingATextureToItsOwnSizeGivesOneColorPerPixel()
+	{
+		Texture2D texture = (Texture2D)Activator.CreateInstance(typeof(Texture2D), true);
+		foreach (string size in new[] { "w", "h" })
+			typeof(Texture).GetField(size, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(texture, 4);
+		Assert.Equal(16, texture.GetResizedColors(4, 4).Count);
 	}
 }
