@@ -338,7 +338,7 @@ public static class ListExtension
 	{
 		for(int i = list.Count - 1; i >= 0; i--)
 		{
-			int other = Randomg.Range(0, list.Count - 1);
+			int other = Randomg.Range(0, i + 1);
 			T c = list[other];
 			list[other] = list[i];
 			list[i] = c;
@@ -370,11 +370,11 @@ public static class ListExtension
 		{
 			if (skip.Contains(i))
 				continue;
-			int other = Randomg.Range(0, i);
+			int other = Randomg.Range(0, i + 1);
 			int tries = 20;
 			while (skip.Contains(other) && tries > 0)
 			{
-				other = Randomg.Range(0, i);
+				other = Randomg.Range(0, i + 1);
 				tries--;
 			}
 			if (tries == 0) continue;

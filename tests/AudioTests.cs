@@ -47,6 +47,24 @@ public class AudioTests : ScratchDirectory, ISFXListener
 	}
 
 	[Fact]
+	public void ShuffledPlaylistCanStartWithTheTrackThatWasFirst()
+	{
+		MusicPlayer player = new GameObject("MusicPlayer").AddComponent<MusicPlayer>();
+		player.musicSource = player.gameObject.AddComponent<AudioSource>();
+		player.shufflePlay = true;
+		player.music = new List<AudioClip> { new AudioClip(), new AudioClip() };
+		bool kept = false;
+		for (int i = 0; i < 50 && !kept; i++)
+		{
+			AudioClip first = player.music[0];
+			player.Play();
+			kept = ReferenceEquals(first, player.musicSource.clip);
+			player.Stop();
+		}
+		Assert.True(kept);
+	}
+
+	[Fact]
 	public void SoundEffectPlaysOnAPooledSourceThatIsReused()
 	{
 		SFXManager sfx = new GameObject("SFXManager").AddComponent<SFXManager>();
