@@ -176,10 +176,10 @@ public static class PrimitiveExtenstion
     public static float round(this float main) => Mathf.Round(main);
 
     /// <summary>
-    /// The cast truncates toward zero: 2.7 gives 2 and -2.7 gives -2.
+    /// Rounds down: 2.7 gives 2 and -2.7 gives -3.
     /// </summary>
-    public static int floorInt(this float main) => (int)main;
-    public static int ceilInt(this float main) => (int)main + 1;
+    public static int floorInt(this float main) => (int)Mathf.Floor(main);
+    public static int ceilInt(this float main) => (int)Mathf.Ceil(main);
     /// <summary>
     /// Mathf.RoundToInt sends halves to the even number: 2.5 gives 2.
     /// </summary>
@@ -229,12 +229,12 @@ public static class PrimitiveExtenstion
     /// </summary>
     public static double round(this double main) => Math.Round(main);
 
-    public static int floorInt(this double main) => (int)(main);
-    public static int ceilInt(this double main) => (int)(main) + 1;
+    public static int floorInt(this double main) => (int)Math.Floor(main);
+    public static int ceilInt(this double main) => (int)Math.Ceiling(main);
     /// <summary>
     /// A positive half goes up: 2.5 gives 3 here, while round() gives 2.
     /// </summary>
-    public static int roundInt(this double main) { if (main % 1 >= 0.5) return ceilInt(main); else return floorInt(main); }
+    public static int roundInt(this double main) { if (main - Math.Floor(main) >= 0.5) return ceilInt(main); else return floorInt(main); }
 
     public static double lerp(this double main, double target, double percent) => main + (target - main) * percent;
     /// <summary>

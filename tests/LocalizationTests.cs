@@ -65,4 +65,13 @@ public class LocalizationTests : IDisposable
 		Assert.Equal("@", Localization.GetValue(LocalizationUnit.TEU, 5));
 		Assert.Equal("#ERROR", Localization.GetTextOffsetted(LocalizationTag.DAY_6, 5000));
 	}
+
+	[Fact]
+	public void NumbersRoundDownUpAndToTheNearestWholeNumber()
+	{
+		Assert.Equal(-3, (-2.7f).floorInt());
+		Assert.Equal(2, 2f.ceilInt());
+		Assert.Equal(-2, (-2.5).ceilInt());
+		Assert.Equal(-3, (-2.7).roundInt());
+	}
 }
