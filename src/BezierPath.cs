@@ -48,11 +48,11 @@ public class BezierPath : SimplePath {
 
         if (!cached)
         {
-            // On the non-cached path, an exact multiple of 1/20 uses the precomputed sample; any
-            // other value is evaluated directly.
+            // On the non-cached path, an exact multiple of 1/20 uses the precomputed sample, and a
+            // percent outside 0..1 the sample at that end; any other value is evaluated directly.
             if (percent.clamp() * 20 % 1 == 0)
             {
-                return transform.TransformPoint(Bezier.Cubic(Bezier.Cache20[((percent * 20).roundInt())], start, bezierP1, bezierP2, end));
+                return transform.TransformPoint(Bezier.Cubic(Bezier.Cache20[((percent.clamp() * 20).roundInt())], start, bezierP1, bezierP2, end));
             }
             return transform.TransformPoint(Bezier.Cubic(percent, start, bezierP1, bezierP2, end));
         }
