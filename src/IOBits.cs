@@ -111,16 +111,16 @@ public class IOBits
 
     public void WriteBytes(byte[] bytesToWrite)
     {
-        // Moves the pointer onto a byte boundary before whole-byte access, e.g. 5 becomes 8 and 8
-        // stays 8.
-        pointer = (int)(Mathf.Ceil((pointer - 1) / 8f) * 8);
+        // Moves the pointer onto a byte boundary before whole-byte access, e.g. 1 and 5 become 8 and
+        // 8 stays 8.
+        pointer = (int)(Mathf.Ceil(pointer / 8f) * 8);
         WriteBytes(pointer, bytesToWrite);
         pointer += bytesToWrite.Length * 8;
     }
 
     public byte[] ReadBytes(int bytesToRead)
     {
-        pointer = (int)(Mathf.Ceil((pointer - 1) / 8f) * 8);
+        pointer = (int)(Mathf.Ceil(pointer / 8f) * 8);
         var result = ReadBytes(pointer, bytesToRead);
         pointer += bytesToRead * 8;
         return result;
@@ -146,8 +146,8 @@ public class IOBits
     public void WriteBits(int fromBitIndex, byte bitsToWrite, int valueToWrite)
     {
         //make sure we have enough bytes to write the content
-        var bytesRequired = (fromBitIndex + bitsToWrite) / 8;
-        while (bytesRequired >= bytes.Count)
+        var bytesRequired = (fromBitIndex + bitsToWrite + 7) / 8;
+        while (bytesRequired > bytes.Count)
             bytes.Add(0); //add extra bytes to make enough
 
         //starting position
@@ -194,20 +194,20 @@ public class IOBits
     public byte[] ReadBytes(int fromBitIndex, int bytesToRead)
     {
         //starting position
-        int currentByteIndex = (int)(Mathf.Ceil((fromBitIndex - 1) / 8f));
+        int currentByteIndex = (int)(Mathf.Ceil(fromBitIndex / 8f));
         // GetRange throws ArgumentException when the range runs past the buffer.
         return bytes.GetRange(currentByteIndex, bytesToRead).ToArray();
     }
 
     /// <summary>
-    /// Overwrites whole bytes; the list grows to cover index start + length.
+    /// Overwrites whole bytes; the list grows to cover index start + length - 1.
     /// </summary>
     public void WriteBytes(int fromBitIndex, byte[] bytesToWrite)
     {
         //starting position
-        int currentByteIndex = (int)(Mathf.Ceil((fromBitIndex - 1) / 8f));
+        int currentByteIndex = (int)(Mathf.Ceil(fromBitIndex / 8f));
 
-        int byteToBeWrittenTo = currentByteIndex + bytesToWrite.Length;
+        int byteToBeWrittenTo = currentByteIndex + bytesToWrite.Length - 1;
         while (byteToBeWrittenTo >= bytes.Count)
             bytes.Add(0); //add extra bytes to make enough
 

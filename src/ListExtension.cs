@@ -230,7 +230,7 @@ public static class ListExtension
 	public static string Join<T>(this List<T> list, string separator, ToString<T> toString, int start = 0, int length = int.MaxValue)
 	{
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		int end = Mathf.Min(start + length, list.Count);
+		int end = start + Mathf.Min(length, list.Count - start);
 		for (int i = start; i < end; i++)
 			sb.Append(toString(list[i]) + (i == end - 1 ? "" : separator));
 		return sb.ToString();
@@ -338,7 +338,7 @@ public static class ListExtension
 	{
 		for(int i = list.Count - 1; i >= 0; i--)
 		{
-			int other = Randomg.Range(0, list.Count - 1);
+			int other = Randomg.Range(0, i + 1);
 			T c = list[other];
 			list[other] = list[i];
 			list[i] = c;
@@ -370,11 +370,11 @@ public static class ListExtension
 		{
 			if (skip.Contains(i))
 				continue;
-			int other = Randomg.Range(0, i);
+			int other = Randomg.Range(0, i + 1);
 			int tries = 20;
 			while (skip.Contains(other) && tries > 0)
 			{
-				other = Randomg.Range(0, i);
+				other = Randomg.Range(0, i + 1);
 				tries--;
 			}
 			if (tries == 0) continue;

@@ -201,4 +201,11 @@ public class GestureTests : IDisposable
 		shake.OnTouchEnd();
 		Assert.True(second.IsCanceled());
 	}
+
+	[Fact]
+	public void MergingPointsCloseToTheStartKeepsTheStartAndTheEnd()
+	{
+		Vector3 start = Vector3.zero, end = new Vector3(0.1f, 0, 0);
+		Assert.Equal(new List<Vector3> { start, end }, new List<Vector3> { start, end }.merge(1f));
+	}
 }

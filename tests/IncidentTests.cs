@@ -121,4 +121,10 @@ public class IncidentTests
         Assert.False(north.AffectsContract(contract));
         Assert.True(south.AffectsContract(contract));
     }
+
+    [Fact]
+    public void JoinFromALaterStartTakesTheRemainingItems()
+    {
+        Assert.Equal("Train, Truck", new List<Modality> { Modality.Barge, Modality.Train, Modality.Truck }.Join(", ", 1));
+    }
 }
