@@ -43,8 +43,8 @@ public class Checkbox : MonoBehaviour
     public System.Action onCheckboxUpdate;
 
     /// <summary>
-    /// Groups are shared by name across all checkboxes and persist until OnSceneDestroy clears
-    /// them, so it must be called when a scene unloads to drop destroyed buttons.
+    /// Groups are shared by name across all checkboxes; a destroyed button leaves its group, and
+    /// OnSceneDestroy clears them all when a scene unloads.
     /// </summary>
     static Dictionary<string, List<Checkbox>> radioBtns = new Dictionary<string, List<Checkbox>>();
 
@@ -91,6 +91,11 @@ public class Checkbox : MonoBehaviour
     void Awake()
     {
         Reload();
+    }
+
+    void OnDestroy()
+    {
+        ClearRadio();
     }
 
     public void SetContentText(string contentText)

@@ -219,6 +219,34 @@ public class ContractTests
         Assert.False(desk.Provider("Direct Road Cargo").IsPricingLearned);
     }
 
+    [Fact]
+    public void ARadioCheckboxThatIsDestroyedLeavesItsGroup()
+    {
+        Host.Reset();
+        Checkbox RadioCheckbox(bool isChecked)
+        {
+            GameObject box = new GameObject("Checkbox");
+            box.SetActive(false);
+            Checkbox checkbox = box.AddComponent<Checkbox>();
+            checkbox.iconObject = new GameObject("Icon").AddComponent<UnityEngine.UI.Image>();
+            checkbox.iconObject.transform.SetParent(new GameObject("Frame").transform);
+            checkbox.contentField = new GameObject("Content").AddComponent<UnityEngine.UI.Text>();
+            checkbox.checkboxImage = new GameObject("Box").AddComponent<UnityEngine.UI.Image>();
+            checkbox.thisCanvasGroup = box.AddComponent<CanvasGroup>();
+            checkbox.onLoadRadioGroup = "weekday";
+            checkbox.onLoadChecked = isChecked;
+            box.SetActive(true);
+            return checkbox;
+        }
+        Checkbox old = RadioCheckbox(true);
+        UnityEngine.Object.Destroy(old.gameObject);
+        Host.Frame(0f);
+
+        Checkbox recreated = RadioCheckbox(false);
+        Assert.False(recreated.IsCheckedRadioGroup());
+        Host.Reset();
+    }
+
     /// <summary>
     /// The office's desk and phone as its Unity scene holds them: each reference the inspector
     /// fills is an object of its own below the one that refers to it, except the managers and
