@@ -57,6 +57,10 @@ public class Shaker : MonoBehaviour {
 		this.basePosition = this.transform.localPosition;
 	}
 
+	void OnDestroy () {
+		shakers.Remove(this);
+	}
+
 	public void ShakeRandom (float strength) {
 		// Requests made while the object is inactive are dropped.
 		if (gameObject.activeInHierarchy == false) {

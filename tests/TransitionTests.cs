@@ -106,4 +106,18 @@ public class TransitionTests : IDisposable
 		Host.Frame(0.6f);
 		Assert.True(shown.activeSelf);
 	}
+
+	[Fact]
+	public void ShakeAllLeavesShakersThatAreGone()
+	{
+		Shaker gone = new GameObject("camera").AddComponent<Shaker>();
+		gone.directionalShakeCurve = AnimationCurve.Linear(0f, 0f, 1f, 0f);
+		gone.perpendicularShakeCurve = AnimationCurve.Linear(0f, 0f, 1f, 0f);
+		Frames(12, 0.1f);
+		UnityEngine.Object.Destroy(gone.gameObject);
+		Host.Frame(0.1f);
+
+		Shaker.ShakeAllRandom(1f);
+		Assert.True(gone.time > gone.duration);
+	}
 }
