@@ -154,6 +154,8 @@ public class SFXManager : SingletonBehaviour<SFXManager>
         sound.clip = clip;
         sound.volume = baseVolume * volume;
         sound.Play();
+        // A pitched sound has no listener, so the one from the pooled object's last use is cleared.
+        sound.GetComponent<SFXMonitor>().listener = null;
 
         SetPlaying(clip);
     }

@@ -71,6 +71,14 @@ public class AudioTests : ScratchDirectory, ISFXListener
 		Host.Frame(0.5f);
 		SFXManager.Play(knock, this, true);
 		Assert.True(source.isPlaying);
+
+		source.Stop();
+		Host.Frame(0.1f);
+		heard.Clear();
+		SFXManager.PlayPitchy(knock);
+		Assert.True(source.isPlaying);
+		Host.Frame(0.1f);
+		Assert.Empty(heard);
 	}
 
 	[Fact]
