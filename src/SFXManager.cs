@@ -64,11 +64,11 @@ public class SFXManager : SingletonBehaviour<SFXManager>
     }
 
     /// <summary>
-    /// Position is ignored here, so every sound plays from the pooled object's own position.
+    /// Position is added to the pooled object's own position, so Vector3.zero plays a sound there.
     /// </summary>
     static AudioSource GetSoundObject(Vector3 position)
     {
-        GameObject sound = Pool.get(Get().sfxBaseObject);
+        GameObject sound = Pool.get(Get().sfxBaseObject, position);
         Dump.me(sound);
 
         return sound.GetComponent<AudioSource>();
