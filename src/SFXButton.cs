@@ -13,10 +13,10 @@ public class SFXButton : MonoBehaviour
     public bool fwRandomPitch; // Will the forward clips have random pitch?
     public List<AudioClip> fwClips; // The list of audio clips that are forwarded
 
-    void OnMouseOver()
+    void OnMouseEnter()
     {
         Debug.Log("button!");
-        // Restarts the sequence, so hovering again cancels a pending sound rather than stacking a
+        // Restarts the sequence, so entering again cancels a pending sound rather than stacking a
         // second one.
         this.StopAllCoroutines();
         this.StartCoroutine(popSequence());

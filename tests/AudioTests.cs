@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -79,6 +80,26 @@ public class AudioTests : ScratchDirectory, ISFXListener
 		Assert.True(source.isPlaying);
 		Host.Frame(0.1f);
 		Assert.Empty(heard);
+	}
+
+	[Fact]
+	public void ButtonSoundPlaysWhileThePointerRestsOverIt()
+	{
+		SFXManager sfx = new GameObject("SFXManager").AddComponent<SFXManager>();
+		sfx.SetSFXEnabled(true);
+		SFXButton button = new GameObject("button").AddComponent<SFXButton>();
+		button.fwDelay = 0.2f;
+		button.fwClips = new List<AudioClip> { new AudioClip() };
+
+		// As Unity sends them while the pointer rests over the button: OnMouseEnter on the first
+		// frame, OnMouseOver on every frame.
+		for (int frame = 0; frame < 5; frame++)
+		{
+			foreach (string message in frame == 0 ? new[] { "OnMouseEnter", "OnMouseOver" } : new[] { "OnMouseOver" })
+				typeof(SFXButton).GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(button, null);
+			Host.Frame(0.1f);
+		}
+		Assert.True(Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableObject>()).GetComponent<AudioSource>().isPlaying);
 	}
 
 	[Fact]
