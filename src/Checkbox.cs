@@ -105,18 +105,13 @@ public class Checkbox : MonoBehaviour
     }
 
     /// <summary>
-    /// Notifies only on an actual change; ToggleChecked already fires the callback, so listeners
-    /// receive it twice here.
+    /// Notifies only on an actual change, once, through ToggleChecked's callback.
     /// </summary>
     public void SetChecked(bool checkedBox)
     {
         if (checkedBox != this.checkedBox)
         {
             ToggleChecked();
-            if(onCheckboxUpdate != null)
-            {
-                onCheckboxUpdate();
-            }
         }
     }
 
