@@ -82,7 +82,8 @@ public class PopupUI : SingletonBehaviour<PopupUI>
 
     /// <summary>
     /// Jumps to the last message, stops running sequences and accepts. Callbacks are cleared after
-    /// the accept callback has run so a later forced close cannot fire them again.
+    /// the accept callback has run so a later forced close cannot fire them again, unless that
+    /// callback opened a new popup, whose own callbacks stay.
     /// </summary>
     public void HackyForceAccept()
     {
@@ -98,8 +99,11 @@ public class PopupUI : SingletonBehaviour<PopupUI>
 
         Accept();
 
-        onAccept = null;
-        onCancel = null;
+        if (opened == false)
+        {
+            onAccept = null;
+            onCancel = null;
+        }
     }
 
     public void HackyForceCancel()
@@ -115,8 +119,11 @@ public class PopupUI : SingletonBehaviour<PopupUI>
 
         Cancel();
 
-        onAccept = null;
-        onCancel = null;
+        if (opened == false)
+        {
+            onAccept = null;
+            onCancel = null;
+        }
     }
 
     void Update()
@@ -452,8 +459,9 @@ public class PopupUI : SingletonBehaviour<PopupUI>
         acceptButton.Setup(Localization.GetText(button == LocalizationTag.NONE ? defaultAcceptButtonText : button), null);
 
         // A plain message popup has only Accept, so closing runs onClose through the accept path;
-        // onCancel is left as it was.
+        // onCancel is cleared so that no earlier confirm's cancel runs.
         onAccept = onClose;
+        onCancel = null;
 
         cancelButton.gameObject.SetActive(false);
 
