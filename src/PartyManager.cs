@@ -26,6 +26,7 @@ public class PartyManager : SingletonBehaviour<PartyManager> {
     /// the earlier rvDuration.
     /// </summary>
     public static void FlashUI(Color color, float duration=0.25f) {
+        instance.uiFlashContainer.color = color;
         instance.uiFlashContainer.gameObject.SetActive(true);
         instance.uiFlashContainer.SendMessage("Unpop");
         instance.uiFlashContainer.GetComponent<AlphaPopper2>().rvDuration = duration;
