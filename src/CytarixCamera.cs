@@ -55,6 +55,17 @@ public class CytarixCamera : MonoBehaviour
         cytarixMaterial.SetTexture("_ShadowMap", shadowMap);
     }
 
+    /// <summary>
+    /// The textures made in UpdateRenderTextures go with the camera.
+    /// </summary>
+    private void OnDestroy()
+    {
+        Destroy(highlightMap);
+        Destroy(shadowMap);
+        Destroy(colorRender);
+        Destroy(outputBlit);
+    }
+
     void Update()
     {
         if (CytarixManager.isRegularUpdate)

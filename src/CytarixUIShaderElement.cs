@@ -46,7 +46,12 @@ public class CytarixUIShaderElement : CytarixBaseElement
         image.material.SetColor("_ColorBlend", shadowColor); 
     } 
 
-    public override void OnDestroying() {} 
+    /// <summary>
+    /// The material copy made in Awake goes with the element; outside play mode it is left alone.
+    /// </summary>
+    public override void OnDestroying() { 
+        if (Application.isPlaying) Destroy(image.material); 
+    } 
 
     public override void OnHighlightRendering() { 
         image.material.SetColor("_ColorBlend", highlightColor); 
