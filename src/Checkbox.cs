@@ -43,8 +43,8 @@ public class Checkbox : MonoBehaviour
     public System.Action onCheckboxUpdate;
 
     /// <summary>
-    /// Groups are shared by name across all checkboxes and persist until OnSceneDestroy clears
-    /// them, so it must be called when a scene unloads to drop destroyed buttons.
+    /// Groups are shared by name across all checkboxes; a destroyed button leaves its group, and
+    /// OnSceneDestroy clears them all when a scene unloads.
     /// </summary>
     static Dictionary<string, List<Checkbox>> radioBtns = new Dictionary<string, List<Checkbox>>();
 
@@ -93,6 +93,11 @@ public class Checkbox : MonoBehaviour
         Reload();
     }
 
+    void OnDestroy()
+    {
+        ClearRadio();
+    }
+
     public void SetContentText(string contentText)
     {
         this.onLoadContent = contentText;
@@ -100,18 +105,13 @@ public class Checkbox : MonoBehaviour
     }
 
     /// <summary>
-    /// Notifies only on an actual change; ToggleChecked already fires the callback, so listeners
-    /// receive it twice here.
+    /// Notifies only on an actual change, once, through ToggleChecked's callback.
     /// </summary>
     public void SetChecked(bool checkedBox)
     {
         if (checkedBox != this.checkedBox)
         {
             ToggleChecked();
-            if(onCheckboxUpdate != null)
-            {
-                onCheckboxUpdate();
-            }
         }
     }
 

@@ -64,11 +64,11 @@ public class SFXManager : SingletonBehaviour<SFXManager>
     }
 
     /// <summary>
-    /// Position is ignored here, so every sound plays from the pooled object's own position.
+    /// Position is added to the pooled object's own position, so Vector3.zero plays a sound there.
     /// </summary>
     static AudioSource GetSoundObject(Vector3 position)
     {
-        GameObject sound = Pool.get(Get().sfxBaseObject);
+        GameObject sound = Pool.get(Get().sfxBaseObject, position);
         Dump.me(sound);
 
         return sound.GetComponent<AudioSource>();
@@ -154,6 +154,8 @@ public class SFXManager : SingletonBehaviour<SFXManager>
         sound.clip = clip;
         sound.volume = baseVolume * volume;
         sound.Play();
+        // A pitched sound has no listener, so the one from the pooled object's last use is cleared.
+        sound.GetComponent<SFXMonitor>().listener = null;
 
         SetPlaying(clip);
     }
