@@ -158,10 +158,18 @@ public class ContractPaper : MonoBehaviour
 
     public void SetupViewing(ContractState contract)
     {
-        // Read-only view: the paper is rebuilt as a new draft for the same order and provider, and
-        // every action button is hidden afterwards. Reset switches them back on, so this hiding
-        // must come after Setup.
-        Setup(contract.Order, contract.Provider);
+        // Read-only view: the paper shows a draft copy of the contract with its chosen days and
+        // options, every checkbox is locked and every action button is hidden afterwards. Reset
+        // switches them back on, so this must come after the setup.
+        SetupAdjusting(contract);
+
+        foreach (List<Checkbox> checkBoxes in new[] { pickupDays, deliveryDays, options })
+        {
+            foreach (Checkbox checkBox in checkBoxes)
+            {
+                checkBox.SetInteractable(false);
+            }
+        }
 
         callForCostButton.gameObject.SetActive(false);
         callForEmissionsButton.gameObject.SetActive(false);

@@ -199,13 +199,13 @@ public class SigningUI : SingletonBehaviour<SigningUI>
         activeOrder = contractState.Order;
 
         orderPaper.DisplayOrder(activeOrder);
-        contract.SetupViewing(contractState);
 
         gameObject.SetActive(true);
         orderPaper.gameObject.SetActive(true);
         cardWheel.gameObject.SetActive(false);
         laptop.gameObject.SetActive(false);
         contract.gameObject.SetActive(true);
+        contract.SetupViewing(contractState);
 
         Transition.Pop(this);
         SetCanvasGroupsEnabled(true);

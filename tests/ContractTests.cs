@@ -192,6 +192,22 @@ public class ContractTests
     }
 
     [Fact]
+    public void ASignedContractOpensOnThePaperWithItsChoicesLocked()
+    {
+        using var scene = new TestScene(1);
+        var desk = new Desk(scene.simulation);
+        OrderState order = desk.Order(ProductType.HighPriority);
+        TestScene.Sign(order, desk.Provider("Direct Road Cargo"), Weekday.Wednesday, ContractOption.InsuranceAgainstLateArrival);
+
+        desk.signing.OpenContract(order.GetContracts().Single());
+        ContractPaper paper = desk.signing.contract;
+        Assert.True(paper.pickupDays[(int)Weekday.Wednesday].IsChecked() && paper.deliveryDays[2].IsChecked() && paper.options[2].IsChecked());
+        Assert.Equal(Localization.GetTextOffsetted(LocalizationTag.DAY_0, (int)Weekday.Friday), paper.deliveryField.contentField.text);
+        Assert.All(paper.pickupDays.Concat(paper.deliveryDays).Concat(paper.options), checkbox => Assert.False(checkbox.interactable));
+        Assert.False(paper.signButton.activeSelf);
+    }
+
+    [Fact]
     public void CallingForCostTeachesTheProvidersPricesUnlessHungUpBefore()
     {
         using var scene = new TestScene(1);
