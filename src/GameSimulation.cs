@@ -638,10 +638,11 @@ public class GameSimulation : MonoBehaviour
             }
             else
             {
-                var expectedArrival = new Date(shipment.Week, shipment.Order.dayExpectedEnum);
+                // A window over the week end (expected before available) ends in the week after.
+                var expectedArrival = new Date(shipment.Week + (shipment.Order.dayExpectedEnum < shipment.Order.dayAvailableEnum ? 1 : 0), shipment.Order.dayExpectedEnum);
 
-                // A shipment is marked late only once, the first step after its expected weekday
-                // in its order week, and its TEU count as late for the order.
+                // A shipment is marked late only once, the first step after its expected arrival,
+                // and its TEU count as late for the order.
                 if (date.CompareTo(expectedArrival) > 0
                     && !shipment.IsTooLate)
                 {

@@ -219,8 +219,8 @@ public class PlayFieldUI : SingletonBehaviour<PlayFieldUI>
 				// ...for when you depart on: sunday,saturday => shipment may not arrive on time - hence you need to arrive at your destination a week later
 				if (shipment.Order.dayExpectedEnum < shipment.Order.dayAvailableEnum)
 				{
-					// Wrapping window ends in the following week, so one extra week is allowed.
-					orderField.orderBanner.ShowDelivery((int)gameClock.Date.day, shipment.Week, gameClock.Date.day <= shipment.Order.dayExpectedEnum && gameClock.Date.week <= shipment.Week + 1);
+					// Wrapping window ends on the expected day of the following week.
+					orderField.orderBanner.ShowDelivery((int)gameClock.Date.day, shipment.Week, gameClock.Date.CompareTo(new Date(shipment.Week + 1, shipment.Order.dayExpectedEnum)) <= 0);
 				}
 				break;
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -208,6 +209,25 @@ public class ContractTests
     }
 
     [Fact]
+    public void ADeliveryLaterInTheWeekOfAWindowOverTheWeekendShowsOnTime()
+    {
+        // The high priority order is available on Wednesdays and expected on the Monday after.
+        using var scene = new TestScene(1, File.ReadAllText(Path.Combine("Data", "ScenarioCollection.json"))
+            .Replace(@"""dayAvailable"": ""Monday""", @"""dayAvailable"": ""Wednesday""").Replace(@"""dayExpected"": ""Thursday""", @"""dayExpected"": ""Monday"""));
+        var desk = new Desk(scene.simulation);
+        OrderState order = desk.Order(ProductType.HighPriority);
+        TestScene.Sign(order, desk.Provider("Direct Road Cargo"), Weekday.Thursday);
+        desk.playField.AddOrder(order.Order);
+
+        // Week 1's shipment leaves on Thursday and arrives on Saturday.
+        desk.PlayUntil(new Date(2, Weekday.Monday));
+        WeekBulletScript week1 = desk.playField.orderFields.Single().orderBanner.weekIndicator.GetChild(0).GetComponent<WeekBulletScript>();
+        Assert.True(week1.deliveredOnTime.activeSelf);
+        Assert.False(week1.deliveredDelayed.activeSelf);
+        Assert.Equal(0, order.LateTEU);
+    }
+
+    [Fact]
     public void CallingForCostTeachesTheProvidersPricesUnlessHungUpBefore()
     {
         using var scene = new TestScene(1);
@@ -245,6 +265,7 @@ public class ContractTests
         public readonly PhoneUI phone;
         public readonly CallProviderUI call;
         public readonly SigningUI signing;
+        public readonly PlayFieldUI playField;
         readonly GameSimulation simulation;
         readonly GameObject root = new GameObject("Office");
         readonly GameObject assets = new GameObject("Prefabs");
@@ -264,10 +285,19 @@ public class ContractTests
             screen.rvEventEnd.AddListener(phone.SwitchScreen);
             signing = Build<SigningUI>(root.transform);
             Build<WatchesUI>(root.transform);
-            new GameObject("PlayFieldUI").AddComponent<PlayFieldUI>();
+            playField = Build<PlayFieldUI>(root.transform);
+            OrderBanner banner = playField.orderBannerPrefab;
+            banner.productTypeIcons.AddRange(new Sprite[Enum.GetValues(typeof(ProductType)).Length]);
+            for (int day = 0; day < 7; day++)
+            {
+                banner.bannerTrackTracers.Add(Build<BannerTrackTraceDay>(banner.transform));
+                banner.bannerTrackTracerTooltips.Add(Build<LocalizedTooltipArea>(banner.transform));
+            }
             Build<TutorialManager>(root.transform);
             Build<Localization>(root.transform);
-            Build<IconManager>(root.transform).providerLogos.AddRange(new Sprite[Enum.GetValues(typeof(ProviderIcon)).Length]);
+            IconManager icons = Build<IconManager>(root.transform);
+            foreach (FieldInfo field in typeof(IconManager).GetFields().Where(field => field.FieldType == typeof(List<Sprite>)))
+                ((List<Sprite>)field.GetValue(icons)).AddRange(new Sprite[32]);
             signing.orderPaper.productTypeIcons.AddRange(new Sprite[Enum.GetValues(typeof(ProductType)).Length]);
             ContractPaper paper = signing.contract;
             paper.pickupDays = Checkboxes(paper, 7, "pickup");
@@ -336,14 +366,14 @@ public class ContractTests
                 {
                     if (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.GetValue(component) != null)
                         continue;
-                    if (field.Name.EndsWith("Prefab"))
-                        field.SetValue(component, Build(field.FieldType, assets.transform));
-                    else if (field.FieldType == typeof(GameObject))
+                    if (field.FieldType == typeof(GameObject))
                     {
                         var child = new GameObject(field.Name);
-                        child.transform.SetParent(gameObject.transform);
+                        child.transform.SetParent(field.Name.EndsWith("Prefab") ? assets.transform : gameObject.transform);
                         field.SetValue(component, child);
                     }
+                    else if (field.Name.EndsWith("Prefab"))
+                        field.SetValue(component, Build(field.FieldType, assets.transform));
                     else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
                         field.SetValue(component, Shared(field.FieldType) ?? Build(field.FieldType, gameObject.transform));
                     else if (field.FieldType.IsArray)
