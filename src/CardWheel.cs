@@ -88,8 +88,8 @@ public class CardWheel : SingletonBehaviour<CardWheel>, IPoppable
         }
         SelectLastCard();
 
-        // This subscribes again on every round start, so after several rounds each new provider is
-        // handled once per subscription.
+        // Unsubscribed first, so that a later round start does not handle each new provider twice.
+        SingletonBehaviour<GameEvents>.Get().onProviderAdded -= OnProviderAdded;
         SingletonBehaviour<GameEvents>.Get().onProviderAdded += OnProviderAdded;
     }
 

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -228,6 +230,26 @@ public class ContractTests
     }
 
     [Fact]
+    public void AProviderAddedAfterALaterRoundStartGetsOneCard()
+    {
+        // South Rail Link comes on the Monday of week 1.
+        using var scene = new TestScene(1, Regex.Replace(File.ReadAllText(Path.Combine("Data", "ScenarioCollection.json")),
+            @"(""Green and steady"",\s*""weekActivate"": )0", "${1}1"));
+        var desk = new Desk(scene.simulation);
+        CardWheel wheel = desk.signing.cardWheel;
+        desk.signing.OpenCardBox();
+        // The desk is built after the scene's round start: the first stands in for it, the second
+        // for a later round's.
+        scene.simulation.Events.onRoundStarted();
+        scene.simulation.Events.onRoundStarted();
+        Assert.Equal(3, wheel.cards.Count);
+
+        desk.PlayUntil(new Date(1, Weekday.Monday));
+        Assert.Equal(new[] { "North Line Trucking", "North Desti Express", "Direct Road Cargo", "South Rail Link" },
+            wheel.cards.Select(card => card.provider.name));
+    }
+
+    [Fact]
     public void CallingForCostTeachesTheProvidersPricesUnlessHungUpBefore()
     {
         using var scene = new TestScene(1);
@@ -295,6 +317,11 @@ public class ContractTests
             }
             Build<TutorialManager>(root.transform);
             Build<Localization>(root.transform);
+            signing.cardWheel.cardPrefabs.Add(Build<ContactCard>(assets.transform));
+            for (int i = 0; i < 7; i++)
+                new GameObject("day").AddComponent<Text>().transform.SetParent(signing.laptop.deliveryDays);
+            for (int i = 0; i < 5; i++)
+                new GameObject("star").AddComponent<Image>().transform.SetParent(signing.laptop.reviewStars);
             IconManager icons = Build<IconManager>(root.transform);
             foreach (FieldInfo field in typeof(IconManager).GetFields().Where(field => field.FieldType == typeof(List<Sprite>)))
                 ((List<Sprite>)field.GetValue(icons)).AddRange(new Sprite[32]);
