@@ -242,7 +242,7 @@ public class CallProviderUI : SingletonBehaviour<CallProviderUI> {
 			realTime += Time.deltaTime;
 			// At 4 call seconds per real second, 20 real seconds display as "01:20".
 			float minutes = (realTime * callsecondsPerSecond / 60f).floor();
-			float seconds = (realTime * callsecondsPerSecond) - minutes * 60f;
+			float seconds = ((realTime * callsecondsPerSecond) - minutes * 60f).floor();
 			connectionField.text = Localization.GetText(LocalizationTag.PHONE_CALL_CALLING).ToUpper() + " " + minutes.ToString("00") + ":" + seconds.ToString("00");
 
 			// The queued action runs exactly once per call, and hang-up is disabled from then on

@@ -75,8 +75,8 @@ public class KpiUI : SingletonBehaviour<KpiUI>
 		// Splits a count into two 60-based fields, e.g. 125 gives "02:05"; the first field is not
 		// capped, so 6000 shows "100:00".
 		float num = Mathf.Floor(newWorkload / 60f);
-		// The remainder keeps any fraction, and "00" rounds it, so 59.6 can show as "60".
-		float num2 = newWorkload - num * 60f;
+		// The remainder's fraction is dropped, so 59.6 shows as "59".
+		float num2 = Mathf.Floor(newWorkload - num * 60f);
 		workloadField.text = num.ToString("00") + ":" + num2.ToString("00");
 	}
 

@@ -151,7 +151,7 @@ public class TimerUI : SingletonBehaviour<TimerUI> {
 			// "12:14".
 			float hours = SingletonBehaviour<GameClock>.Get().DayProgress * 24f;
 			float fullHours = hours.floor();
-			float minutes = (hours - fullHours) * 60f;
+			float minutes = ((hours - fullHours) * 60f).floor();
 			string dayTime = fullHours.ToString("00") + ":" + minutes.ToString("00");
 
 			foreach (var item in textFieldsTime) {

@@ -80,7 +80,7 @@ public class WatchesUI : SingletonBehaviour<WatchesUI>
     {
         // Workload is in minutes, so 135 becomes 02:15.
         float hours = (newWorkload / 60).floor();
-        float minutes = newWorkload - hours * 60;
+        float minutes = (newWorkload - hours * 60).floor();
         workloadText.text = hours.ToString("00") + ":" + minutes.ToString("00");
     }
 
