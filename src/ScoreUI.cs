@@ -243,6 +243,8 @@ public class ScoreUI : SingletonBehaviour<ScoreUI>
             canvasGroup.blocksRaycasts = false;
         }
 
+        yield return new WaitForSeconds(nextScenarioOnCloseDelay);
+
         if (StartEndUI.Get().HasNextScenario())
             StartEndUI.Get().LoadNextScenario();
         else
