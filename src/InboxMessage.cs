@@ -53,6 +53,15 @@ public class InboxMessage : MonoBehaviour{
 		}
 	}
 
+	/// <summary>
+	/// A destroyed row takes its week listener with it, unless GameEvents is already gone.
+	/// </summary>
+	private void OnDestroy() {
+		if (isWeekListenerSet && SingletonBehaviour<GameEvents>.Exists()) {
+			SingletonBehaviour<GameEvents>.Get().onWeekStarted -= onWeekStarted;
+		}
+	}
+
 	private void onWeekStarted(int week) {
 		UpdateWeek();
 	}
