@@ -9,8 +9,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Contracts signed, adjusted, paused, resumed and stopped on the office's screens: the contract
-/// paper, the phone's contract panel and its calls. Scenario 1 of the shipped collection: North
+/// Contracts signed, viewed, adjusted, paused, resumed and stopped on the office's screens: the
+/// card wheel, the contract paper, the play field's order banner, the phone's contract panel and
+/// its calls. Scenario 1 of the shipped collection: North
 /// Line Trucking (Port to North), North Desti Express (North to Desti), Direct Road Cargo (Port to
 /// Desti, 180 a TEU in 2 days, insurance 20) and South Rail Link (Port to Desti via South, last mile
 /// 30); the high priority order brings 4 TEU each Monday of weeks 1 to 3, expected on Thursday.
