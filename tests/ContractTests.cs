@@ -1,13 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Contracts signed, adjusted, paused, resumed and stopped on the office's screens: the contract
-/// paper, the phone's contract panel and its calls. Scenario 1 of the shipped collection: North
+/// Contracts signed, viewed, adjusted, paused, resumed and stopped on the office's screens: the
+/// card wheel, the contract paper, the play field's order banner, the phone's contract panel and
+/// its calls. Scenario 1 of the shipped collection: North
 /// Line Trucking (Port to North), North Desti Express (North to Desti), Direct Road Cargo (Port to
 /// Desti, 180 a TEU in 2 days, insurance 20) and South Rail Link (Port to Desti via South, last mile
 /// 30); the high priority order brings 4 TEU each Monday of weeks 1 to 3, expected on Thursday.
@@ -192,6 +196,61 @@ public class ContractTests
     }
 
     [Fact]
+    public void ASignedContractOpensOnThePaperWithItsChoicesLocked()
+    {
+        using var scene = new TestScene(1);
+        var desk = new Desk(scene.simulation);
+        OrderState order = desk.Order(ProductType.HighPriority);
+        TestScene.Sign(order, desk.Provider("Direct Road Cargo"), Weekday.Wednesday, ContractOption.InsuranceAgainstLateArrival);
+
+        desk.signing.OpenContract(order.GetContracts().Single());
+        ContractPaper paper = desk.signing.contract;
+        Assert.True(paper.pickupDays[(int)Weekday.Wednesday].IsChecked() && paper.deliveryDays[2].IsChecked() && paper.options[2].IsChecked());
+        Assert.Equal(Localization.GetTextOffsetted(LocalizationTag.DAY_0, (int)Weekday.Friday), paper.deliveryField.contentField.text);
+        Assert.All(paper.pickupDays.Concat(paper.deliveryDays).Concat(paper.options), checkbox => Assert.False(checkbox.interactable));
+        Assert.False(paper.signButton.activeSelf);
+    }
+
+    [Fact]
+    public void ADeliveryLaterInTheWeekOfAWindowOverTheWeekendShowsOnTime()
+    {
+        // The high priority order is available on Wednesdays and expected on the Monday after.
+        using var scene = new TestScene(1, File.ReadAllText(Path.Combine("Data", "ScenarioCollection.json"))
+            .Replace(@"""dayAvailable"": ""Monday""", @"""dayAvailable"": ""Wednesday""").Replace(@"""dayExpected"": ""Thursday""", @"""dayExpected"": ""Monday"""));
+        var desk = new Desk(scene.simulation);
+        OrderState order = desk.Order(ProductType.HighPriority);
+        TestScene.Sign(order, desk.Provider("Direct Road Cargo"), Weekday.Thursday);
+        desk.playField.AddOrder(order.Order);
+
+        // Week 1's shipment leaves on Thursday and arrives on Saturday.
+        desk.PlayUntil(new Date(2, Weekday.Monday));
+        WeekBulletScript week1 = desk.playField.orderFields.Single().orderBanner.weekIndicator.GetChild(0).GetComponent<WeekBulletScript>();
+        Assert.True(week1.deliveredOnTime.activeSelf);
+        Assert.False(week1.deliveredDelayed.activeSelf);
+        Assert.Equal(0, order.LateTEU);
+    }
+
+    [Fact]
+    public void AProviderAddedAfterALaterRoundStartGetsOneCard()
+    {
+        // South Rail Link comes on the Monday of week 1.
+        using var scene = new TestScene(1, Regex.Replace(File.ReadAllText(Path.Combine("Data", "ScenarioCollection.json")),
+            @"(""Green and steady"",\s*""weekActivate"": )0", "${1}1"));
+        var desk = new Desk(scene.simulation);
+        CardWheel wheel = desk.signing.cardWheel;
+        desk.signing.OpenCardBox();
+        // The desk is built after the scene's round start: the first stands in for it, the second
+        // for a later round's.
+        scene.simulation.Events.onRoundStarted();
+        scene.simulation.Events.onRoundStarted();
+        Assert.Equal(3, wheel.cards.Count);
+
+        desk.PlayUntil(new Date(1, Weekday.Monday));
+        Assert.Equal(new[] { "North Line Trucking", "North Desti Express", "Direct Road Cargo", "South Rail Link" },
+            wheel.cards.Select(card => card.provider.name));
+    }
+
+    [Fact]
     public void CallingForCostTeachesTheProvidersPricesUnlessHungUpBefore()
     {
         using var scene = new TestScene(1);
@@ -257,6 +316,7 @@ public class ContractTests
         public readonly PhoneUI phone;
         public readonly CallProviderUI call;
         public readonly SigningUI signing;
+        public readonly PlayFieldUI playField;
         readonly GameSimulation simulation;
         readonly GameObject root = new GameObject("Office");
         readonly GameObject assets = new GameObject("Prefabs");
@@ -276,10 +336,24 @@ public class ContractTests
             screen.rvEventEnd.AddListener(phone.SwitchScreen);
             signing = Build<SigningUI>(root.transform);
             Build<WatchesUI>(root.transform);
-            new GameObject("PlayFieldUI").AddComponent<PlayFieldUI>();
+            playField = Build<PlayFieldUI>(root.transform);
+            OrderBanner banner = playField.orderBannerPrefab;
+            banner.productTypeIcons.AddRange(new Sprite[Enum.GetValues(typeof(ProductType)).Length]);
+            for (int day = 0; day < 7; day++)
+            {
+                banner.bannerTrackTracers.Add(Build<BannerTrackTraceDay>(banner.transform));
+                banner.bannerTrackTracerTooltips.Add(Build<LocalizedTooltipArea>(banner.transform));
+            }
             Build<TutorialManager>(root.transform);
             Build<Localization>(root.transform);
-            Build<IconManager>(root.transform).providerLogos.AddRange(new Sprite[Enum.GetValues(typeof(ProviderIcon)).Length]);
+            signing.cardWheel.cardPrefabs.Add(Build<ContactCard>(assets.transform));
+            for (int i = 0; i < 7; i++)
+                new GameObject("day").AddComponent<Text>().transform.SetParent(signing.laptop.deliveryDays);
+            for (int i = 0; i < 5; i++)
+                new GameObject("star").AddComponent<Image>().transform.SetParent(signing.laptop.reviewStars);
+            IconManager icons = Build<IconManager>(root.transform);
+            foreach (FieldInfo field in typeof(IconManager).GetFields().Where(field => field.FieldType == typeof(List<Sprite>)))
+                ((List<Sprite>)field.GetValue(icons)).AddRange(new Sprite[32]);
             signing.orderPaper.productTypeIcons.AddRange(new Sprite[Enum.GetValues(typeof(ProductType)).Length]);
             ContractPaper paper = signing.contract;
             paper.pickupDays = Checkboxes(paper, 7, "pickup");
@@ -348,14 +422,14 @@ public class ContractTests
                 {
                     if (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.GetValue(component) != null)
                         continue;
-                    if (field.Name.EndsWith("Prefab"))
-                        field.SetValue(component, Build(field.FieldType, assets.transform));
-                    else if (field.FieldType == typeof(GameObject))
+                    if (field.FieldType == typeof(GameObject))
                     {
                         var child = new GameObject(field.Name);
-                        child.transform.SetParent(gameObject.transform);
+                        child.transform.SetParent(field.Name.EndsWith("Prefab") ? assets.transform : gameObject.transform);
                         field.SetValue(component, child);
                     }
+                    else if (field.Name.EndsWith("Prefab"))
+                        field.SetValue(component, Build(field.FieldType, assets.transform));
                     else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
                         field.SetValue(component, Shared(field.FieldType) ?? Build(field.FieldType, gameObject.transform));
                     else if (field.FieldType.IsArray)
